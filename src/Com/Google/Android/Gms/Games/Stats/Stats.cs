@@ -1,0 +1,13 @@
+namespace Com.Google.Android.Gms.Games.Stats {
+  public interface Stats {
+    /// <summary>
+    /// Returns the concrete Stats_LoadPlayerStatsResultObject; read the stats through
+    /// getPlayerStats.
+    /// </summary>
+    Com.Google.Android.Gms.Common.Api.PendingResult<Stats_LoadPlayerStatsResultObject> loadPlayerStats(Com.Google.Android.Gms.Common.Api.GoogleApiClient arg_GoogleApiClient_1, bool arg_bool_2);
+  }
+
+  public interface Stats_LoadPlayerStatsResult : Com.Google.Android.Gms.Common.Api.Result {
+    Com.Google.Android.Gms.Games.Stats.PlayerStats getPlayerStats();
+  }
+}

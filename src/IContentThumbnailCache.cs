@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public interface IContentThumbnailCache
+{
+	/// <summary>
+	/// Keyed by the same ContentKey that storage uses.
+	/// </summary>
+	void RemoveThumbnail(ContentKey key);
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public delegate void PopupLoaded();
+
+/// <summary>
+/// NONE is 0, the default. Appending new values keeps the existing numbers.
+/// </summary>
+public enum IncomingPushType {
+	NONE,
+	SHOW_LEVEL_PROPERTIES_PLAY_COMMENTED,
+	SHOW_LEVEL_PROPERTIES_MY_CREATIONS,
+	SHOW_COMMUNITY_FOLLOWINGS,
+	SHOW_COMMUNITY_COMMENTED,
+	SHOW_COMMUNITY_EDITORS_CHOICE,
+	SHOW_USER_PROFILE_MAIN,
+	SHOW_MY_PROFILE_FOLLOWERS,
+	SHOW_MY_CREATIONS,	
+	START_CREATE_TUTORIAL,
+	START_PLAY_TUTORIAL,
+	OPEN_COMMUNITY,
+	OPEN_CREATE,
+	PLAY_LEVEL,
+};
