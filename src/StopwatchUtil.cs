@@ -19,6 +19,6 @@ public class StopwatchUtil : IDisposable {
     public virtual void Dispose ()
     {
         _stopwatch.Stop();
-        Debug.Log(string.Format("Profiled {0}: {1:0.00}ms", _text, _stopwatch.ElapsedMilliseconds));
+        UnityEngine.Debug.Log(string.Format("Profiled {0}: {1:0.00}ms", _text, _stopwatch.ElapsedMilliseconds));
 	}
 }
