@@ -69,7 +69,7 @@ public class BundlesDownloader : IBaseDownloader
         }
 	}
 	
-	private string GetDownloadURL()
+	public string GetDownloadURL()
 	{
 		if (CloudSetup.IsThisAProductionServer())
 		{

@@ -560,6 +560,11 @@ public partial class DataManager
 				// avatarID indexes UnlockList directly and is not range-checked here.
 				return _profileRawData.ShopData.UnlockCharacters.UnlockList[avatarID].UID;
 			}
+            public string GetCredentialsId()
+            {
+                return _profileRawData.CredentialsData.id;
+            }
+
             public bool IsCredentialsDataIdEmpty()
             {
                 if(string.IsNullOrEmpty(_profileRawData.CredentialsData.id))
@@ -1372,6 +1377,69 @@ public partial class DataManager
 			public void IncreaseWhatsAppShareEventInRow()
 			{
 				IncreaseShareEventInRow(_profileRawData.EventData.WhatsAppShare);
+			}
+
+			private void SetTutorialPhase(ProfileDataViewer.ETutorialPhase phase)
+			{
+				_profileRawData.FlowData.TutorialPhase.Value = (int)phase;
+			}
+
+			/// <summary>
+			/// The writer side of GetShareEventInRow: a share on the day after the last one extends
+			/// the streak, a later one starts it again at 1, and another share on the same day
+			/// changes nothing.
+			/// </summary>
+			private void IncreaseShareEventInRow(DailyEventData ded)
+			{
+				DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0);
+				DateTime now = Singleton.TimeMachine.GetRealUtcTime();
+				int today = Mathf.FloorToInt((float)(now - epoch).TotalDays);
+				if (ded.IsDateValid())
+				{
+					int lastDay = Mathf.FloorToInt((float)(ded.GetDate() - epoch).TotalDays);
+					if (lastDay == today)
+					{
+						return;
+					}
+					ded.daysInRow = (today - lastDay == 1) ? ded.daysInRow + 1 : 1;
+				}
+				else
+				{
+					ded.daysInRow = 1;
+				}
+				ded.lastEvent = now.ToString("s");
+			}
+
+			public void IncrementSessionCount()
+			{
+				_profileRawData.RateData.SessionCount++;
+			}
+
+			public void SetRateDataLastDate()
+			{
+				_profileRawData.RateData.LastDate = DateTime.UtcNow.ToString("s");
+			}
+
+			public void ResetRateData()
+			{
+				_profileRawData.RateData.SessionCount = 0;
+				_profileRawData.RateData.LastDate = null;
+				_profileRawData.RateData.Shown = false;
+			}
+
+			public void SetNumberOfRevives(int count)
+			{
+				_profileRawData.LifeData.Revives = count;
+			}
+
+			/// <summary>
+			/// The server account is saved with the profile; the login and its time hold for this run.
+			/// </summary>
+			public void SetUserLoggedIn(string userId, DateTime loginTime)
+			{
+				_profileRawData.CredentialsData.id = userId;
+				_profileRawData.EventData.IsLogIn = true;
+				_profileRawData.EventData.LastLogin = loginTime;
 			}
 		}
 	}

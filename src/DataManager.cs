@@ -6,6 +6,70 @@ using System.Collections.Generic;
 
 public partial class DataManager
 {
+	public ProfileDataManager ProfileManager { get; private set; }
+	public TemporaryDataManager TemporaryManager { get; private set; }
+	public EconomyDataManager Economy { get; private set; }
+	public ConfigDataManager ConfigManager { get; private set; }
+	public BundlesDataManager Bundles { get; private set; }
+	public DeviceConfigDataManager DeviceConfigManager { get; private set; }
+	public LevelStatsData LevelStats { get; private set; }
+
+	private SoundsData _sounds;
+
+	/// <summary>
+	/// Reads the game's data files; the profile is read by ProfileManager.Load.
+	/// </summary>
+	public DataManager()
+	{
+		Economy = LoadXml<EconomyDataManager>( "Data/economy" );
+		ConfigManager = new ConfigDataManager();
+		Bundles = new BundlesDataManager();
+		TemporaryManager = new TemporaryDataManager();
+		DeviceConfigManager = new DeviceConfigDataManager();
+		LevelStats = new LevelStatsData();
+		_sounds = LoadXml<SoundsData>( "Data/sounds" );
+		ProfileManager = new ProfileDataManager();
+	}
+
+	/// <summary>
+	/// The Resources path of a music track, or null for an unknown uid.
+	/// </summary>
+	public string GetTrackData( string musicUid )
+	{
+		SoundsData.Entry track = _sounds.Tracks.Find( t => t.UID == musicUid );
+		return track != null ? track.Path : null;
+	}
+
+	/// <summary>
+	/// The Resources path of a sound, or null for an unknown uid.
+	/// </summary>
+	public string GetSoundData( string soundUid )
+	{
+		SoundsData.Entry sound = _sounds.Sounds.Find( s => s.UID == soundUid );
+		return sound != null ? sound.Path : null;
+	}
+
+	/// <summary>
+	/// The variants of a random sound group, or null when the uid is no group.
+	/// </summary>
+	public List<RandomSoundData> GetRandomSoundData( string uid )
+	{
+		SoundsData.RandomGroup group = _sounds.RandomGroups.Find( g => g.UID == uid );
+		return group != null ? group.Variants : null;
+	}
+
+	/// <summary>
+	/// Reads an XML data file from the Resources folder.
+	/// </summary>
+	public static T LoadXml<T>( string resourcePath )
+	{
+		TextAsset asset = (TextAsset)Resources.Load( resourcePath );
+		using ( var reader = new System.IO.StringReader( asset.text ) )
+		{
+			return (T)new XmlSerializer( typeof( T ) ).Deserialize( reader );
+		}
+	}
+
 	public partial class ProfileDataManager
 	{
 		public partial class ProfileDataViewer
@@ -496,12 +560,12 @@ public partial class DataManager
 	
 			public bool WasCreationTutorialStarted()
 			{
-				return (int)Singleton.DataManager.ProfileManager.Viewer.GetTutorialPhase() >= (int)ProfileDataViewer.ETutorialPhase.CREATION_STARTED;
+				return (int)Singleton.DataManager.ProfileManager.Viewer.GetTutorialPhase() >= (int)ProfileDataViewer.ETutorialPhase.CREATE_STARTED;
 			}
 	
 			public bool WasCreationTutorialCompleted()
 			{
-				return (int)Singleton.DataManager.ProfileManager.Viewer.GetTutorialPhase() >= (int)ProfileDataViewer.ETutorialPhase.CREATION_COMPLETED;
+				return (int)Singleton.DataManager.ProfileManager.Viewer.GetTutorialPhase() >= (int)ProfileDataViewer.ETutorialPhase.CREATE_COMPLETED;
 			}
 	
 			public bool WasGalaxyViewed()
@@ -512,8 +576,8 @@ public partial class DataManager
 			public bool WasUserFirstChoose()
 			{
 				// Strictly greater: the user counts as having chosen only after leaving
-				// FIRST_CHOOSED, not while still in it.
-				return (int)Singleton.DataManager.ProfileManager.Viewer.GetTutorialPhase() > (int)ProfileDataViewer.ETutorialPhase.FIRST_CHOOSED;
+				// WAIT_FOR_USER_CHOOSE, not while still in it.
+				return (int)Singleton.DataManager.ProfileManager.Viewer.GetTutorialPhase() > (int)ProfileDataViewer.ETutorialPhase.WAIT_FOR_USER_CHOOSE;
 			}
 	
 			public bool IsTutorialStarted()

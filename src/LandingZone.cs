@@ -1,5 +1,5 @@
 using UnityEngine;
-using Usefull;
+using static Usefull;
 
 /// <summary>
 /// Trigger area that detects the player's current vehicle or character, raises a detection event

@@ -29,6 +29,140 @@ public partial class DataManager
         }
         #endregion
 
+        #region Loading and saving:
+        public const float PROFILE_DATA_VERSION = 2.34f;
+
+        private static readonly XmlSerializer _serializer = new XmlSerializer(typeof(ProfileData));
+
+        private ProfileDataViewer _profileDataViewer;
+        private ProfileDataWriter _profileDataWriter;
+        private ProfileData _profileData;
+        private bool _isDirty;
+        private float _loadedVersion;
+
+        public event System.Action<float> OnApplicationUpdate;
+        public event System.Action<ProfileData> OnProfileDataRefresh;
+
+        public static string ProfileFilePath
+        {
+            get { return System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, "profile.xml"); }
+        }
+
+        private void MarkProfileAsDirty()
+        {
+            _isDirty = true;
+        }
+
+        /// <summary>
+        /// Reads the saved profile, or makes a fresh one when none is saved. Every container and
+        /// value a saved profile lacks is added; the volumes a profile lacks are the switched-on ones.
+        /// </summary>
+        public void Load()
+        {
+            ProfileData data = null;
+            if (System.IO.File.Exists(ProfileFilePath))
+            {
+                using (var stream = System.IO.File.OpenRead(ProfileFilePath))
+                {
+                    data = (ProfileData)_serializer.Deserialize(stream);
+                }
+            }
+            bool isNew = data == null;
+            if (isNew)
+            {
+                data = new ProfileData();
+                data.InitData = new InitializationData();
+                data.InitData.BaseVersion = PROFILE_DATA_VERSION;
+                data.InitData.Created = System.DateTime.UtcNow.ToString("s");
+            }
+            bool noMusicVolume = data.OptionsData == null || data.OptionsData.MusicVolume == null;
+            bool noSoundVolume = data.OptionsData == null || data.OptionsData.SoundVolume == null;
+            AddMissingContainers(data);
+            if (noMusicVolume)
+            {
+                data.OptionsData.MusicVolume.Value = Singleton.DataViewer.ApplicationSettings.GetMusicVolumeForMode(true);
+            }
+            if (noSoundVolume)
+            {
+                data.OptionsData.SoundVolume.Value = Singleton.DataViewer.ApplicationSettings.GetSoundVolumeForMode(true);
+            }
+            if (isNew)
+            {
+                data.CurrencyData.Hash = Usefull.Hash.GetHashCode(data.CurrencyData.Soft, data.CurrencyData.Hard, data.CurrencyData.Dust);
+            }
+            _loadedVersion = isNew ? PROFILE_DATA_VERSION : float.Parse(data.version, System.Globalization.CultureInfo.InvariantCulture);
+            data.version = data.appVersion = PROFILE_DATA_VERSION.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            _profileData = data;
+            if (_profileDataViewer == null)
+            {
+                _profileDataViewer = new ProfileDataViewer(data);
+                _profileDataWriter = new ProfileDataWriter(data);
+            }
+            else
+            {
+                _profileDataViewer.RefreshReferences(data);
+                _profileDataWriter.RefreshReferences(data);
+            }
+            _isDirty = isNew;
+            DebugUtils.Log(isNew ? "New profile" : "Profile loaded: version " + _loadedVersion.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            if (OnProfileDataRefresh != null)
+            {
+                OnProfileDataRefresh(data);
+            }
+        }
+
+        /// <summary>
+        /// Raises OnApplicationUpdate when the loaded profile was saved by an older version; called
+        /// once the managers that listen have started.
+        /// </summary>
+        public void CheckForApplicationUpdate()
+        {
+            if (_loadedVersion < PROFILE_DATA_VERSION && OnApplicationUpdate != null)
+            {
+                OnApplicationUpdate(_loadedVersion);
+            }
+        }
+
+        public void SaveIfDirty()
+        {
+            if (_isDirty)
+            {
+                Save();
+            }
+        }
+
+        public void Save()
+        {
+            using (var stream = System.IO.File.Create(ProfileFilePath))
+            {
+                _serializer.Serialize(stream, _profileData);
+            }
+            _isDirty = false;
+        }
+
+        private static void AddMissingContainers(object data)
+        {
+            foreach (var field in data.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
+            {
+                System.Type type = field.FieldType;
+                if (!type.IsClass || type == typeof(string) || type.IsAbstract || type.GetConstructor(System.Type.EmptyTypes) == null)
+                {
+                    continue;
+                }
+                object value = field.GetValue(data);
+                if (value == null)
+                {
+                    value = System.Activator.CreateInstance(type);
+                    field.SetValue(data, value);
+                }
+                if (!(value is System.Collections.IList))
+                {
+                    AddMissingContainers(value);
+                }
+            }
+        }
+        #endregion
+
         #region Profile Structure:
         /// <summary>
         /// Shares the "profile" root and the version attributes with ProfileData, so the same file

@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class RequiredDownloadsManager
 {
-	private List<IBaseDownloader> _downloaders = new List<IBaseDownloader>();
+	private List<IBaseDownloader> _downloaders = new List<IBaseDownloader>() { new BundlesDownloader() };
 
 	//------------
 

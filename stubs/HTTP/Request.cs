@@ -1,6 +1,6 @@
 // Stand-in for the UnityHTTP plug-in (the fork with Send(connectTimeout, readTimeout, retries)): a
 // real HTTP transfer on a background task, polled through isDone. Addresses go through
-// HTTP.Request.RedirectHost (setting GAME_SERVER_URL) so that a run reaches this machine only.
+// EngineHost.ServerUrl (setting GAME_SERVER_URL) so that a run reaches this machine only.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -37,14 +37,6 @@ namespace HTTP {
         public Exception exception { get; private set; }
         public Response response { get; private set; }
 
-        /// <summary>Scheme and host of every address are replaced by this one (default: a local server).</summary>
-        public static string RedirectHost = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8089";
-
-        public static string Redirect(string uri) {
-            var u = new Uri(uri);
-            return RedirectHost.TrimEnd('/') + u.PathAndQuery;
-        }
-
         public void AddHeader(string name, string value) {
             _headers.Add(new KeyValuePair<string, string>(name, value));
         }
@@ -54,7 +46,7 @@ namespace HTTP {
                 for (int attempt = 0; attempt <= retries; attempt++) {
                     try {
                         using (var client = new HttpClient { Timeout = TimeSpan.FromMilliseconds(connectTimeoutMs + readTimeoutMs) }) {
-                            var message = new HttpRequestMessage(new HttpMethod(_method), Redirect(_uri));
+                            var message = new HttpRequestMessage(new HttpMethod(_method), UnityEngine.EngineHost.Redirect(_uri));
                             foreach (KeyValuePair<string, string> h in _headers) {
                                 message.Headers.TryAddWithoutValidation(h.Key, h.Value);
                             }

@@ -11,8 +11,17 @@ namespace UnityEngine {
         private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         private static readonly List<Object> _pendingDestroy = new List<Object>();
         private static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
+        private static readonly List<WeakReference<Object>> _tracked = new List<WeakReference<Object>>();
         private static bool _inFrame;
         private static bool _endOfFrame;
+
+        /// <summary>Every address the game names is sent to this server instead (setting
+        /// GAME_SERVER_URL), so that a run reaches this machine only.</summary>
+        public static string ServerUrl = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8089";
+
+        public static string Redirect(string url) {
+            return ServerUrl.TrimEnd('/') + new Uri(url).PathAndQuery;
+        }
 
         /// <summary>The delta time of each frame; fixed so that runs repeat.</summary>
         public static float FrameDeltaTime = 1f / 30f;
@@ -23,6 +32,26 @@ namespace UnityEngine {
 
         internal static void Unregister(GameObject go) {
             _objects.Remove(go);
+        }
+
+        internal static void Track(Object o) {
+            _tracked.Add(new WeakReference<Object>(o));
+        }
+
+        internal static List<Object> LiveObjects(Type type) {
+            var live = new List<Object>();
+            _tracked.RemoveAll(w => !w.TryGetTarget(out Object o) || o.destroyed);
+            foreach (WeakReference<Object> w in _tracked) {
+                if (w.TryGetTarget(out Object o) && type.IsInstanceOfType(o)) {
+                    live.Add(o);
+                }
+            }
+            return live;
+        }
+
+        /// <summary>Hands the engine an asset that is scene data (a prefab) under its Resources path.</summary>
+        public static void AddResource(string path, Object asset) {
+            Resources.hostResources[path] = asset;
         }
 
         internal static GameObject Find(string name) {
@@ -56,6 +85,14 @@ namespace UnityEngine {
             object result = m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg });
             if (result is IEnumerator routine && c is MonoBehaviour mb) {
                 StartCoroutine(mb, routine, null);
+            }
+        }
+
+        internal static void SendToObject(GameObject go, string message, object arg) {
+            foreach (Component c in go.components.ToArray()) {
+                if (c is Behaviour b && b.enabled && c.awoken && !c.destroyed) {
+                    Send(c, message, arg);
+                }
             }
         }
 
@@ -142,6 +179,8 @@ namespace UnityEngine {
                     Send(b, "Start");
                 }
             }
+            TriggerContacts.Step(_objects);
+            Input.BeginFrame();
             foreach (Behaviour b in ActiveBehaviours()) {
                 if (b.started && !b.destroyed) {
                     Send(b, "Update");
@@ -151,6 +190,7 @@ namespace UnityEngine {
             foreach (Behaviour b in ActiveBehaviours()) {
                 Send(b, "LateUpdate");
             }
+            GUI.Drawn.Clear();
             foreach (Behaviour b in ActiveBehaviours()) {
                 Send(b, "OnGUI");
             }
@@ -160,6 +200,13 @@ namespace UnityEngine {
             _inFrame = false;
             FlushDestroyed();
         }
+
+        /// <summary>The device's input for the next frame: a finger touches (or moves to) a screen
+        /// position, a finger lifts, a key is pressed or released.</summary>
+        public static void Touch(int fingerId, Vector2 screenPosition) { Input.PutTouch(fingerId, screenPosition); }
+        public static void Lift(int fingerId) { Input.LiftTouch(fingerId); }
+        public static void PressKey(KeyCode key) { Input.PressKey(key); }
+        public static void ReleaseKey(KeyCode key) { Input.ReleaseKey(key); }
 
         public static void RunFrames(int count) {
             for (int i = 0; i < count; i++) {
@@ -191,7 +238,11 @@ namespace UnityEngine {
             _objects.Clear();
             _coroutines.Clear();
             _pendingDestroy.Clear();
+            _tracked.Clear();
+            Resources.hostResources.Clear();
             Time.Reset();
+            TriggerContacts.Reset();
+            Input.Reset();
             Facebook.Unity.FB.NewRun();
         }
 

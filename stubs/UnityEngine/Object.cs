@@ -10,6 +10,10 @@ namespace UnityEngine {
         private string _name;
         internal bool destroyed;
 
+        public Object() {
+            EngineHost.Track(this);
+        }
+
         public virtual string name { get { return _name; } set { _name = value; } }
 
         public static bool operator ==(Object a, Object b) {

@@ -1,0 +1,12 @@
+/// <summary>
+/// The device configuration.
+/// </summary>
+public class DeviceConfigDataManager
+{
+	public DeviceConfigData Data { get; private set; }
+
+	public DeviceConfigDataManager()
+	{
+		Data = DataManager.LoadXml<DeviceConfigData>("Data/DevicesConfiguration");
+	}
+}

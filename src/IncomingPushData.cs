@@ -1,0 +1,6 @@
+/// <summary>
+/// A push notification read by an IncomingPushReaderInterface.
+/// </summary>
+public class IncomingPushData
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// What a stylus device reports when polled.
+/// </summary>
+public class StylusState
+{
+}

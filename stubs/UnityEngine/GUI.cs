@@ -1,0 +1,66 @@
+// Stand-in for the Unity engine's immediate-mode GUI and screen: what OnGUI draws in a frame is kept
+// in GUI.Drawn; the screen size is set by the host.
+using System.Collections.Generic;
+
+namespace UnityEngine {
+    public enum TextAnchor {
+        UpperLeft = 0,
+        MiddleCenter = 4
+    }
+
+    public class GUIStyleState {
+        public Texture2D background;
+        public Color textColor;
+    }
+
+    public class GUIStyle {
+        public GUIStyleState normal = new GUIStyleState();
+        public Font font;
+        public int fontSize;
+        public TextAnchor alignment;
+    }
+
+    public struct GUIDrawing {
+        public Rect rect;
+        public string text;
+        public Color color;
+        public GUIStyle style;
+    }
+
+    public static class GUI {
+        /// <summary>What OnGUI drew in the last frame.</summary>
+        public static readonly List<GUIDrawing> Drawn = new List<GUIDrawing>();
+
+        public static Color color = Color.white;
+
+        public static void Box(Rect position, string text, GUIStyle style) {
+            Drawn.Add(new GUIDrawing { rect = position, text = text, color = color, style = style });
+        }
+
+        public static void Label(Rect position, string text) {
+            Drawn.Add(new GUIDrawing { rect = position, text = text, color = color });
+        }
+    }
+
+    public static class Screen {
+        public static int width = 1024;
+        public static int height = 768;
+    }
+}
+
+namespace UnityEngine.Profiling {
+    public static class Profiler {
+        public static uint usedHeapSize { get { return (uint)System.GC.GetTotalMemory(false); } }
+
+        /// <summary>The memory the object's data takes: pixels for textures, samples for clips.</summary>
+        public static long GetRuntimeMemorySizeLong(Object o) {
+            if (o is Texture t) {
+                return (long)t.width * t.height * 4;
+            }
+            if (o is AudioClip c) {
+                return (long)c.samples * c.channels * 2;
+            }
+            return 0;
+        }
+    }
+}
