@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Engine.BA;
-using Com.TalriTia.Hungry;
 using System.Linq;
 
 /// <summary>

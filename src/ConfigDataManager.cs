@@ -26,6 +26,7 @@ public class ConfigDataManager
 		public int GetSessionsBetweenSalesInEdit() { return SessionsBetweenSalesInEdit; }
 		public int GetSessionsBetweenSalesInMenuThemes() { return SessionsBetweenSalesInMenuThemes; }
 		public int GetDaysOfTemporarySkipAds() { return DaysOfTemporarySkipAds; }
+		public bool IsDeltaDNAEnabled() { return DeltaDNAEnabled; }
 	}
 
 	public ConfigDataViewer Viewer { get; private set; }

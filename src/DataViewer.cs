@@ -9,6 +9,7 @@ public class DataViewer
 	public DeviceDataViewer DeviceData { get; private set; }
 	public BundlesViewer Bundles { get; private set; }
 	public PrefabDataViewer PrefabData { get; private set; }
+	public LevelSettingsViewer LevelSettings { get; private set; }
 
 	public DataViewer()
 	{
@@ -18,5 +19,6 @@ public class DataViewer
 		DeviceData = DataManager.LoadXml<DeviceDataViewer>("Data/device");
 		Bundles = new BundlesViewer();
 		PrefabData = DataManager.LoadXml<PrefabDataViewer>("Data/prefabs");
+		LevelSettings = DataManager.LoadXml<LevelSettingsViewer>("Data/levelSettings");
 	}
 }

@@ -111,7 +111,7 @@ public class DeltaDNAInterface
 
 			// The cast truncates rather than rounds, so a float such as 4.99f times 100 can land
 			// just under 499 and be sent as 498.
-			newEvent.AddParam("productsSpent", new Product().SetRealCurrency(transaction.RealCurrency.Type, (int)(transaction.RealCurrency.Amount * tmp)));
+			newEvent.AddParam("productsSpent", new Product().SetRealCurrency(transaction.RealCurrency.Type, (int)Math.Round(transaction.RealCurrency.Amount * tmp)));
 
 			if (transaction.ProductsReceived != null)
 			{

@@ -8,6 +8,8 @@ using UnityEngine;
 [XmlRoot("deviceConfiguration")]
 public class DeviceConfigData
 {
+	/// <summary>The file-name postfix of this device class's images.</summary>
+	public string typeNameExtension;
 	public Vector2 InputMoveArrowsLeftScale;
 	public Vector2 InputMoveArrowsRightScale;
 	public Vector3 InputMoveArrowsColliderSize;

@@ -9,6 +9,19 @@ public class DeviceDataViewer
 	[XmlAttribute("lowMemory")] public bool LowMemory;
 	[XmlAttribute("hdAssets")] public bool HDAssets;
 	[XmlAttribute("prehistoric")] public bool Prehistoric;
+	[XmlAttribute("type")] public string DeviceType;
+	[XmlAttribute("everyplay")] public bool Everyplay;
+
+	/// <summary>The device class, e.g. "PHONE" or "TABLET".</summary>
+	public string GetDeviceType()
+	{
+		return DeviceType;
+	}
+
+	public bool IsEveryPlaySupportedOnThisDevice()
+	{
+		return Everyplay;
+	}
 
 	public bool IsThisLowMemoryDevice()
 	{

@@ -9,6 +9,23 @@ public class EconomyDataViewer
 		return Singleton.DataManager.Economy.ConsumablePrices.GetPriceBonusDataWithUID(uid) != null;
 	}
 
+	/// <summary>
+	/// The economy entry a store product gives: a currency bonus or a consumable whose UID is the
+	/// store's product id; null for an unknown product.
+	/// </summary>
+	public PriceBonusData GetPriceBonusDataForInAppWithInAppID(string storeProductId)
+	{
+		return Singleton.DataManager.Economy.Bonuses.GetPriceBonusDataWithUID(storeProductId)
+			?? Singleton.DataManager.Economy.ConsumablePrices.GetPriceBonusDataWithUID(storeProductId);
+	}
+
+	/// <summary>The price less the discount (a fraction, 0.25 for a quarter off), rounded to the
+	/// nearest whole amount.</summary>
+	public int GetCurrencyAfterDiscount(int price, float discount)
+	{
+		return (int)System.Math.Round(price * (1f - discount), System.MidpointRounding.AwayFromZero);
+	}
+
 	/// <summary>How many hours a promotion lasts (its tag), 0 for an unknown one.</summary>
 	public int GetPromotionTime(string promotionUID)
 	{

@@ -6,6 +6,9 @@ public class LevelManager
 {
 	private bool _isInPlayMode;
 
+	/// <summary>The creation the current level shows; set when a level is launched.</summary>
+	public ContentKey CreationID { get; set; }
+
 	public LevelManager()
 	{
 		Singleton.SiEventManager.RegisterEventHandler<GameStateManager.GamePhysicsEvent>(OnPhysicsEvent);

@@ -27,11 +27,18 @@ public class Singleton : MonoBehaviour
 	public static PlayerManager PlayerManger { get; private set; }
 	public static LifeManager LifeManager { get; private set; }
 	public static InputHandler InputHandler { get; private set; }
+	public static TextManager TextManager { get; private set; }
+	public static BIManager BIManager { get; private set; }
+	public static ContentManager ContentManager { get; private set; }
+	public static InAppManager InAppManager { get; private set; }
+	public static ConsumableManager ConsumableManager { get; private set; }
+	public static AdsManager AdsManager { get; private set; }
 
 	public static RequiredDownloadsManager RequiredDownloadsManager { get; private set; }
 
 	private RateThisAppManager _rateThisAppManager;
 	private QualityManager _qualityManager;
+	private DeltaDNAInterface _deltaDNA;
 
 	private void Awake()
 	{
@@ -43,6 +50,7 @@ public class Singleton : MonoBehaviour
 		ApplicationSettings = new ApplicationSettingsManager();
 		DataManager = new DataManager();
 		DataViewer = new DataViewer();
+		TextManager = new TextManager();
 		DataManager.ProfileManager.Load();
 		XPManager = new XPManager();
 		CloudManager = new CloudManager();
@@ -56,6 +64,16 @@ public class Singleton : MonoBehaviour
 		LifeManager = new LifeManager();
 		LifeManager.Initialize();
 		InputHandler = new InputHandler();
+		ContentManager = new ContentManager();
+		InAppManager = new InAppManager();
+		ConsumableManager = new ConsumableManager();
+		BIManager = new BIManager();
+		BIManager.Initialize();
+		_deltaDNA = new DeltaDNAInterface();
+		_deltaDNA.StartSession("DELTADNA_ENVIRONMENT_KEY_PLACEHOLDER", "DELTADNA_HASH_SECRET_PLACEHOLDER");
+		_deltaDNA.StartFlushData();
+		AdsManager = new AdsManager();
+		AdsManager.Initialize();
 
 		_rateThisAppManager = new RateThisAppManager();
 		_rateThisAppManager.Initialize();
@@ -77,6 +95,11 @@ public class Singleton : MonoBehaviour
 		DataManager.ProfileManager.SaveIfDirty();
 	}
 
+	private void OnGUI()
+	{
+		AdsManager.OnGUI();
+	}
+
 	private void OnApplicationPause(bool paused)
 	{
 		_rateThisAppManager.OnApplicationPause(paused);
@@ -85,6 +108,7 @@ public class Singleton : MonoBehaviour
 	private void OnApplicationQuit()
 	{
 		DataManager.ProfileManager.Save();
+		AdsManager.Deinitialize();
 		IsValid = false;
 	}
 }

@@ -44,6 +44,47 @@ public static partial class Usefull
 		{
 			sprite.SetSprite(spriteId);
 		}
+
+		/// <summary>
+		/// Centres the sprite on the main camera and scales it to the camera's view, covering it
+		/// (keeping the aspect) or fitting inside it, plus an overscan fraction so no edge shows.
+		/// </summary>
+		public static void SetSpriteToFullscreen(tk2dSprite sprite, float overscan, bool cover)
+		{
+			Camera camera = Camera.main;
+			Vector3 size = sprite.GetBounds().size;
+			float viewHeight = camera.orthographicSize * 2f;
+			float scaleX = viewHeight * camera.aspect / size.x * sprite.scale.x;
+			float scaleY = viewHeight / size.y * sprite.scale.y;
+			float scale = (cover ? Mathf.Max(scaleX, scaleY) : Mathf.Min(scaleX, scaleY)) * (1f + overscan);
+			sprite.scale = new Vector3(scale, scale, 1f);
+			Vector3 position = camera.transform.position;
+			position.z = sprite.transform.position.z;
+			sprite.transform.position = position;
+		}
+	}
+
+	public static class ShortCalls
+	{
+		public static void ShowCurtain(BlockCurtain.ECurtainType type)
+		{
+			BlockCurtain.Shown.Add(type);
+			DebugUtils.Log("Curtain shown: " + type);
+		}
+
+		public static void HideCurtain(BlockCurtain.ECurtainType type)
+		{
+			BlockCurtain.Shown.Remove(type);
+			DebugUtils.Log("Curtain hidden: " + type);
+		}
+	}
+
+	public static class Directory
+	{
+		public static void CreateDirectory(string path)
+		{
+			System.IO.Directory.CreateDirectory(path);
+		}
 	}
 
 	public static class Hash

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class tk2dHelper {
   public tk2dHelper() { }
-  public static GameObject CreateGameObjectWithTexturedSpriteFromTexture2D(Texture2D texture, int texWidth, int texHeight, bool useTk2dCamera) {
+  public static GameObject CreateGameObjectWithTexturedSpriteFromTexture2D(Texture2D texture, int texWidth, int texHeight, bool useTk2dCamera = false) {
     tk2dSpriteCollectionSize tk2dSpriteCollectionSize;
     if (useTk2dCamera) {
       tk2dSpriteCollectionSize = tk2dSpriteCollectionSize.ForTk2dCamera();

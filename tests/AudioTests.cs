@@ -12,7 +12,7 @@ public class AudioTests
 	[Fact]
 	public void MusicCrossfadesBetweenTracksAndLoadsBundledOnes()
 	{
-		using (new BundleServer())
+		using (new LocalServer())
 		{
 			TestGame.Boot();
 			AudioManager audio = Singleton.AudioManager;

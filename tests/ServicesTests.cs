@@ -47,7 +47,7 @@ public class ServicesTests
 	[Fact]
 	public void RequiredDownloadsFetchTheBundlesIntoTheCache()
 	{
-		using (var server = new BundleServer())
+		using (var server = new LocalServer())
 		{
 			TestGame.Boot();
 			bool completed = false;
@@ -61,12 +61,12 @@ public class ServicesTests
 			string music = new BundlesDownloader().GetDownloadURL() + "/music";
 			Assert.True(Caching.IsVersionCached(music, BundlesDownloader.BUNDLE_VERSION));
 			Assert.False(new BundlesDownloader().HasSomethingToDownload);
-			int requests = server.Requests;
+			int requests = server.Paths.FindAll(p => p.EndsWith("music")).Count;
 
 			// The next start finds the bundles in the cache and downloads nothing.
 			TestGame.Restart(Application.persistentDataPath);
 			EngineHost.RunFrames(5);
-			Assert.Equal(requests, server.Requests);
+			Assert.Equal(requests, server.Paths.FindAll(p => p.EndsWith("music")).Count);
 			Assert.False(Singleton.RequiredDownloadsManager.IsDownloading);
 		}
 	}

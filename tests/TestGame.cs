@@ -15,6 +15,7 @@ public static class TestGame
 	public static string Boot(string dataPath = null, string profileXml = null)
 	{
 		EngineHost.Reset();
+		BlockCurtain.Shown.Clear();
 		dataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dataPath);
 		Application.persistentDataPath = dataPath;
@@ -55,31 +56,30 @@ public static class TestGame
 }
 
 /// <summary>
-/// A bundle server on this machine: every path answers with a zip bundle holding one blank clip
-/// named after the path's last part plus "Theme" (so ".../music" holds "bonusTheme"), or 404 for
-/// paths named in Missing.
+/// A server on this machine for the addresses the game names (EngineHost.ServerUrl points there
+/// while it runs). By default every bundle path answers with a zip bundle holding the blank clip
+/// "bonusTheme", and the what's-new image is not there.
 /// </summary>
-public sealed class BundleServer : IDisposable
+public sealed class LocalServer : IDisposable
 {
 	private readonly HttpListener _listener = new HttpListener();
 	private readonly string _previousServerUrl = EngineHost.ServerUrl;
-	public string Missing = "";
-	public int Requests;
+	private readonly Action<HttpListenerContext> _respond;
+	public readonly System.Collections.Generic.List<string> Paths = new System.Collections.Generic.List<string>();
 
-	public BundleServer()
+	public LocalServer(Action<HttpListenerContext> respond = null)
 	{
+		_respond = respond ?? RespondWithBundle;
 		var probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
-		Url = "http://127.0.0.1:" + port + "/";
-		_listener.Prefixes.Add(Url);
+		string url = "http://127.0.0.1:" + port + "/";
+		_listener.Prefixes.Add(url);
 		_listener.Start();
-		EngineHost.ServerUrl = Url;
+		EngineHost.ServerUrl = url;
 		new Thread(Serve) { IsBackground = true }.Start();
 	}
-
-	public string Url { get; private set; }
 
 	private void Serve()
 	{
@@ -94,26 +94,40 @@ public sealed class BundleServer : IDisposable
 			{
 				return;
 			}
-			Interlocked.Increment(ref Requests);
-			string name = context.Request.Url.Segments[context.Request.Url.Segments.Length - 1];
-			if (name == Missing)
+			lock (Paths) Paths.Add(context.Request.Url.AbsolutePath);
+			try
 			{
-				context.Response.StatusCode = 404;
+				_respond(context);
 				context.Response.Close();
-				continue;
 			}
-			var zip = new MemoryStream();
-			using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
-			using (Stream entry = archive.CreateEntry("bonusTheme.wav").Open())
+			catch (Exception)
 			{
-				byte[] wav = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "Music", "menuTheme.wav"));
-				entry.Write(wav, 0, wav.Length);
+				// The server was stopped while answering.
 			}
-			byte[] body = zip.ToArray();
-			context.Response.ContentLength64 = body.Length;
-			context.Response.OutputStream.Write(body, 0, body.Length);
-			context.Response.Close();
 		}
+	}
+
+	public static void Send(HttpListenerContext context, byte[] body)
+	{
+		context.Response.ContentLength64 = body.Length;
+		context.Response.OutputStream.Write(body, 0, body.Length);
+	}
+
+	private static void RespondWithBundle(HttpListenerContext context)
+	{
+		if (context.Request.Url.AbsolutePath.StartsWith("/whatsnew"))
+		{
+			context.Response.StatusCode = 404;
+			return;
+		}
+		var zip = new MemoryStream();
+		using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+		using (Stream entry = archive.CreateEntry("bonusTheme.wav").Open())
+		{
+			byte[] wav = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "Music", "menuTheme.wav"));
+			entry.Write(wav, 0, wav.Length);
+		}
+		Send(context, zip.ToArray());
 	}
 
 	public void Dispose()

@@ -42,11 +42,12 @@ namespace HTTP {
         }
 
         public void Send(int connectTimeoutMs, int readTimeoutMs, int retries) {
+            string address = UnityEngine.EngineHost.Redirect(_uri);
             Task.Run(async () => {
                 for (int attempt = 0; attempt <= retries; attempt++) {
                     try {
                         using (var client = new HttpClient { Timeout = TimeSpan.FromMilliseconds(connectTimeoutMs + readTimeoutMs) }) {
-                            var message = new HttpRequestMessage(new HttpMethod(_method), UnityEngine.EngineHost.Redirect(_uri));
+                            var message = new HttpRequestMessage(new HttpMethod(_method), address);
                             foreach (KeyValuePair<string, string> h in _headers) {
                                 message.Headers.TryAddWithoutValidation(h.Key, h.Value);
                             }

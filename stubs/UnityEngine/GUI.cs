@@ -27,7 +27,25 @@ namespace UnityEngine {
         public GUIStyle style;
     }
 
+    public class GUISkin {
+        public GUIStyle label = new GUIStyle();
+    }
+
     public static class GUI {
+        public static GUISkin skin = new GUISkin();
+
+        /// <summary>True when a touch ends inside the button (GUI coordinates run downward).</summary>
+        public static bool Button(Rect position, Texture image, GUIStyle style) {
+            Drawn.Add(new GUIDrawing { rect = position, color = color, style = style });
+            for (int i = 0; i < Input.touchCount; i++) {
+                Touch t = Input.GetTouch(i);
+                if (t.phase == TouchPhase.Ended && position.Contains(new Vector2(t.position.x, Screen.height - t.position.y))) {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         /// <summary>What OnGUI drew in the last frame.</summary>
         public static readonly List<GUIDrawing> Drawn = new List<GUIDrawing>();
 

@@ -144,6 +144,15 @@ namespace UnityEngine {
         public Vector3 max { get { return center + size * 0.5f; } }
     }
 
+    public static class Random {
+        private static readonly System.Random _random = new System.Random();
+
+        /// <summary>A float from min (inclusive) to max (exclusive).</summary>
+        public static float Range(float min, float max) {
+            return min + (float)_random.NextDouble() * (max - min);
+        }
+    }
+
     public static class Mathf {
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Abs(float f) { return Math.Abs(f); }

@@ -28,6 +28,9 @@ namespace UnityEngine {
     }
 
     public static class Debug {
+        /// <summary>A development build (a host setting; false for the start).</summary>
+        public static bool isDebugBuild;
+
         public static void Log(object message) {
             Console.WriteLine(message);
         }

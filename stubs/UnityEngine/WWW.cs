@@ -86,10 +86,11 @@ namespace UnityEngine {
                 www._done = true;
                 return www;
             }
+            string address = EngineHost.Redirect(url);
             Task.Run(async () => {
                 try {
                     using (var client = new HttpClient())
-                    using (HttpResponseMessage answer = await client.GetAsync(EngineHost.Redirect(url), HttpCompletionOption.ResponseHeadersRead)) {
+                    using (HttpResponseMessage answer = await client.GetAsync(address, HttpCompletionOption.ResponseHeadersRead)) {
                         answer.EnsureSuccessStatusCode();
                         long total = answer.Content.Headers.ContentLength ?? 0;
                         var buffer = new MemoryStream();

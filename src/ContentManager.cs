@@ -1,0 +1,12 @@
+/// <summary>
+/// The creations (levels) the game knows.
+/// </summary>
+public class ContentManager
+{
+	public IContentStorage Storage { get; private set; }
+
+	public ContentManager()
+	{
+		Storage = new ContentStorage();
+	}
+}
