@@ -721,6 +721,11 @@ public partial class DataManager
 				return _profileRawData.EconomyProfileData.version;
 			}
 
+			public List<BaseNewsFeedData> GetNewsFeedEntries()
+			{
+				return _profileRawData.NewsBoxData.NewsBoxList;
+			}
+
 			public int GetLastFeedUID()
 			{
 				return _profileRawData.NewsBoxData.LastUID;
@@ -1425,6 +1430,19 @@ public partial class DataManager
 				_profileRawData.RateData.SessionCount = 0;
 				_profileRawData.RateData.LastDate = null;
 				_profileRawData.RateData.Shown = false;
+			}
+
+			/// <summary>
+			/// Gives the entry the next news UID; past the news box's capacity the oldest entries go.
+			/// </summary>
+			public void AddNewsFeedEntry(BaseNewsFeedData entry)
+			{
+				entry.UID = ++_profileRawData.NewsBoxData.LastUID;
+				_profileRawData.NewsBoxData.NewsBoxList.Add(entry);
+				while (_profileRawData.NewsBoxData.NewsBoxList.Count > NewsBoxData.NEWS_BOX_MAX_CAPACITY)
+				{
+					_profileRawData.NewsBoxData.NewsBoxList.RemoveAt(0);
+				}
 			}
 
 			public void SetNumberOfRevives(int count)

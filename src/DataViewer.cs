@@ -10,6 +10,8 @@ public class DataViewer
 	public BundlesViewer Bundles { get; private set; }
 	public PrefabDataViewer PrefabData { get; private set; }
 	public LevelSettingsViewer LevelSettings { get; private set; }
+	public InventoryLayoutViewer InventoryLayout { get; private set; }
+	public BadgesViewer Badges { get; private set; }
 
 	public DataViewer()
 	{
@@ -20,5 +22,7 @@ public class DataViewer
 		Bundles = new BundlesViewer();
 		PrefabData = DataManager.LoadXml<PrefabDataViewer>("Data/prefabs");
 		LevelSettings = DataManager.LoadXml<LevelSettingsViewer>("Data/levelSettings");
+		InventoryLayout = new InventoryLayoutViewer();
+		Badges = DataManager.LoadXml<BadgesViewer>("Data/badges");
 	}
 }

@@ -26,6 +26,13 @@ public class EconomyDataViewer
 		return (int)System.Math.Round(price * (1f - discount), System.MidpointRounding.AwayFromZero);
 	}
 
+	/// <summary>The economy UID of a terrain type, e.g. "terrainGround".</summary>
+	public string ResolveTerrainTypeToEconomyUID(GridTerrainBlockData.TerrainType type)
+	{
+		string name = type.ToString();
+		return "terrain" + name.Substring(0, 1) + name.Substring(1).ToLowerInvariant();
+	}
+
 	/// <summary>How many hours a promotion lasts (its tag), 0 for an unknown one.</summary>
 	public int GetPromotionTime(string promotionUID)
 	{

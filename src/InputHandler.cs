@@ -41,6 +41,7 @@ public class InputHandler
 				Selector.OnTouchBegan(touch);
 			}
 			TapGesture.Process(touch);
+			GUIWidgetInput.Dispatch(touch);
 		}
 	}
 }

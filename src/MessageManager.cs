@@ -1,4 +1,4 @@
-using Usefull;
+using static Usefull;
 using UnityEngine;
 
 public class MessageManager

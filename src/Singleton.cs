@@ -33,12 +33,18 @@ public class Singleton : MonoBehaviour
 	public static InAppManager InAppManager { get; private set; }
 	public static ConsumableManager ConsumableManager { get; private set; }
 	public static AdsManager AdsManager { get; private set; }
+	public static ItemQuantityManager ItemQuantityManager { get; private set; }
+	public static LootManager LootManager { get; private set; }
+	public static MenuManager MenuManager { get; private set; }
+	public static NewsFeedManager NewsFeedManager { get; private set; }
+	public static DrawingAdapterManager DrawingAdapterManager { get; private set; }
 
 	public static RequiredDownloadsManager RequiredDownloadsManager { get; private set; }
 
 	private RateThisAppManager _rateThisAppManager;
 	private QualityManager _qualityManager;
 	private DeltaDNAInterface _deltaDNA;
+	private MessageManager _messageManager;
 
 	private void Awake()
 	{
@@ -74,6 +80,13 @@ public class Singleton : MonoBehaviour
 		_deltaDNA.StartFlushData();
 		AdsManager = new AdsManager();
 		AdsManager.Initialize();
+		ItemQuantityManager = new ItemQuantityManager();
+		LootManager = new LootManager();
+		MenuManager = new MenuManager();
+		NewsFeedManager = new NewsFeedManager();
+		DrawingAdapterManager = new DrawingAdapterManager();
+		_messageManager = new MessageManager();
+		_messageManager.Initialize();
 
 		_rateThisAppManager = new RateThisAppManager();
 		_rateThisAppManager.Initialize();

@@ -34,6 +34,11 @@ public class UndoManager
 
 	private readonly Stack<UndoCommand> _commands = new Stack<UndoCommand>();
 
+	public UndoManager()
+	{
+		Singleton.SiEventManager.RegisterEventHandler<GameUI.UndoButtonPressedEvent>(evt => Undo());
+	}
+
 	public void AddCommand(UndoCommand command)
 	{
 		_commands.Push(command);

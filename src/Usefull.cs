@@ -5,6 +5,41 @@ using UnityEngine;
 /// </summary>
 public static partial class Usefull
 {
+	public static void SetLocalPosition(Transform t, Vector3 position)
+	{
+		t.localPosition = position;
+	}
+
+	public static void SetLocalPosition(GameObject go, Vector3 position)
+	{
+		go.transform.localPosition = position;
+	}
+
+	/// <summary>
+	/// A currency amount with at most limitDigits digits: larger amounts are shortened to
+	/// thousands ("12K") or millions ("3M").
+	/// </summary>
+	public static string FormatCurrencyString(int value, int limitDigits)
+	{
+		string text = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+		if (text.Length <= limitDigits)
+		{
+			return text;
+		}
+		string[] suffixes = { "K", "M", "G" };
+		long scaled = value;
+		foreach (string suffix in suffixes)
+		{
+			scaled /= 1000;
+			string shortened = scaled.ToString(System.Globalization.CultureInfo.InvariantCulture);
+			if (shortened.Length + 1 <= limitDigits)
+			{
+				return shortened + suffix;
+			}
+		}
+		return text;
+	}
+
 	/// <summary>The topmost object of the hierarchy the object is in.</summary>
 	public static GameObject GetObjectRoot(this GameObject go)
 	{
@@ -66,6 +101,11 @@ public static partial class Usefull
 
 	public static class ShortCalls
 	{
+		public static void ShowPopup(PopupManager.EPopupType type, PopupParams parameters, bool queued)
+		{
+			Singleton.MenuManager.Popups.ShowPopup(type, parameters, queued);
+		}
+
 		public static void ShowCurtain(BlockCurtain.ECurtainType type)
 		{
 			BlockCurtain.Shown.Add(type);

@@ -56,7 +56,14 @@ namespace UnityEngine {
         public bool enabled { get; set; } = true;
 
         public virtual Bounds bounds {
-            get { return new Bounds(transform.position, transform.lossyScale); }
+            get {
+                TextMesh textMesh = GetComponent<TextMesh>();
+                if (textMesh != null) {
+                    Vector3 scale = transform.lossyScale;
+                    return new Bounds(transform.position, new Vector3(textMesh.text.Length * textMesh.characterSize * scale.x, textMesh.characterSize * scale.y, 0f));
+                }
+                return new Bounds(transform.position, transform.lossyScale);
+            }
         }
 
         public bool isVisible {

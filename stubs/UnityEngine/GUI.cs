@@ -82,3 +82,28 @@ namespace UnityEngine.Profiling {
         }
     }
 }
+
+namespace UnityEngine {
+    public enum TextAlignment {
+        Left = 0,
+        Center = 1,
+        Right = 2
+    }
+
+    /// <summary>A text mesh; its renderer's bounds are as wide as its text (characterSize a letter).</summary>
+    public sealed class TextMesh : Component {
+        public string text { get; set; } = "";
+        public TextAlignment alignment { get; set; }
+        public float characterSize { get; set; } = 1f;
+    }
+
+    [System.AttributeUsage(System.AttributeTargets.Class)]
+    public sealed class ExecuteInEditMode : System.Attribute {
+    }
+
+    [System.AttributeUsage(System.AttributeTargets.Class)]
+    public sealed class AddComponentMenu : System.Attribute {
+        public AddComponentMenu(string menuName) {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// The menus and their popups.
+/// </summary>
+public class MenuManager
+{
+	public PopupManager Popups { get; private set; }
+
+	public MenuManager()
+	{
+		Popups = new PopupManager();
+	}
+}
