@@ -21,10 +21,20 @@ namespace UnityEngine {
             gameObject = go;
         }
 
+        /// <summary>A new component of the same type with the engine-saved fields copied: the public
+        /// fields of game scripts (delegates and dictionaries are not saved), every field of the
+        /// engine's own components. Other fields keep the values the type starts with.</summary>
         internal Component CloneFor(GameObject go) {
-            var c = (Component)MemberwiseClone();
-            c.awoken = false;
-            c.started = false;
+            var c = (Component)Activator.CreateInstance(GetType(), true);
+            for (Type t = GetType(); t != typeof(Component); t = t.BaseType) {
+                bool engineType = t.Assembly == typeof(Component).Assembly;
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+                    bool saved = f.IsPublic && !typeof(Delegate).IsAssignableFrom(f.FieldType) && !typeof(IDictionary).IsAssignableFrom(f.FieldType);
+                    if (engineType || saved) {
+                        f.SetValue(c, f.GetValue(this));
+                    }
+                }
+            }
             go.AddCopied(c);
             return c;
         }

@@ -103,9 +103,6 @@ namespace UnityEngine {
                             }
                         }
                         f.SetValue(c, copy);
-                    } else if (v is Delegate) {
-                        // Event handlers are not engine data: the copy starts with none.
-                        f.SetValue(c, null);
                     } else if (v is IList list && !(v is Array)) {
                         var copy = (IList)Activator.CreateInstance(v.GetType());
                         foreach (object e in list) {
