@@ -1,7 +1,7 @@
 /// <summary>
-/// The game's scenes. Changing the scene finishes the current level and starts the next one; the
-/// managers follow through OnLevelStaticManagers, the level's own objects through OnLevelStart and
-/// OnLevelFinish, each raised once per phase in order.
+/// The game's scenes. Changing the scene finishes the current level and loads the next one, which
+/// starts on the next frame; the managers follow through OnLevelStaticManagers, the level's own
+/// objects through OnLevelStart and OnLevelFinish, each raised once per phase in order.
 /// </summary>
 public class SceneManager
 {
@@ -43,6 +43,7 @@ public class SceneManager
 	public event LevelStateCallback OnLevelFinish;
 
 	private ESceneTypeExtended _scene = ESceneTypeExtended.UNSET;
+	private UnityEngine.Coroutine _levelStart;
 
 	public ESceneTypeExtended GetSceneTypeExtended()
 	{
@@ -80,6 +81,18 @@ public class SceneManager
 		{
 			if (OnLevelStaticManagers != null) OnLevelStaticManagers(phase);
 		}
+		if (_levelStart != null)
+		{
+			Singleton.Instance.StopCoroutine(_levelStart);
+		}
+		_levelStart = Singleton.Instance.StartCoroutine(StartLevel());
+	}
+
+	/// <summary>The level starts on the next frame, once the objects of its scene have started.</summary>
+	private System.Collections.IEnumerator StartLevel()
+	{
+		yield return null;
+		_levelStart = null;
 		for (LevelStatePhase phase = LevelStatePhase.BEGIN; phase <= LevelStatePhase.POST; phase++)
 		{
 			if (OnLevelStart != null) OnLevelStart(phase);

@@ -12,8 +12,10 @@ public class EveryplayTests
 		Assert.Equal(30, Everyplay.TargetFPS);
 
 		Singleton.SceneManager.ChangeScene(SceneManager.ESceneTypeExtended.CREATE);
+		EngineHost.RunFrame();
 		Assert.False(Everyplay.IsRecording());
 		Singleton.SceneManager.ChangeScene(SceneManager.ESceneTypeExtended.PLAY_COMMUNITY);
+		EngineHost.RunFrame();
 		Assert.True(Everyplay.IsRecording());
 
 		Singleton.SiEventManager.RaiseSiEvent(new GameUI.WindowChangeStateEvent { Type = GameUI.WindowType.PAUSE_WINDOW, Visible = true });
