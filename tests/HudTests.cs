@@ -120,11 +120,6 @@ public class HudTests
 		return hud;
 	}
 
-	private static void Tap(Component c)
-	{
-		InventoryScene.Tap(c.transform.position.x, c.transform.position.y);
-	}
-
 	[Fact]
 	public void HudButtonsFollowTheirStatesAndRaiseTheirEvents()
 	{
@@ -136,7 +131,7 @@ public class HudTests
 
 		// The pin starts unpinned without sound; a click pins it, with sound, and the profile keeps it.
 		Assert.Equal(new[] { GameUI.ToggleInventoryPinEvent.PIN_OFF_NO_SOUND }, pins);
-		Tap(hud.Pin);
+		InventoryScene.Tap(hud.Pin);
 		Assert.Equal(GameUI.ToggleInventoryPinEvent.PIN_ON, pins.Last());
 		Assert.True(TestGame.Viewer.IsInventoryPinMarked());
 		Assert.Equal(new Vector3(-25, 0, 0), hud.Pin.transform.localPosition);
@@ -147,12 +142,12 @@ public class HudTests
 		Assert.Equal(0.5f, undoSprite.color.a);
 		Singleton.UndoManager.AddCommand(new UndoManager.UndoCommand());
 		Assert.Equal(1f, undoSprite.color.a);
-		Tap(hud.Undo);
+		InventoryScene.Tap(hud.Undo);
 		Assert.Equal(0.5f, undoSprite.color.a);
 		Assert.False(hud.Undo.GetComponent<Collider>().enabled);
 		Singleton.UndoManager.AddCommand(new UndoManager.UndoCommand());
 		Singleton.SiEventManager.RaiseSiEvent(GameStateManager.GamePauseEvent.UNPAUSE);
-		Tap(hud.Undo);
+		InventoryScene.Tap(hud.Undo);
 		Assert.Equal(1f, undoSprite.color.a);
 
 		// Terrain: the level's limit shows, clicks switch painting and erasing, the items pages stop both.
@@ -160,10 +155,10 @@ public class HudTests
 		Assert.Equal("200", hud.Terrain.limiterTextRightScript.Text);
 		tk2dSprite terrainSprite = hud.Terrain.GetComponent<tk2dSprite>();
 		Assert.Equal(1, terrainSprite.spriteId);
-		Tap(hud.Terrain);
+		InventoryScene.Tap(hud.Terrain);
 		Assert.Equal(DrawingAdapterManager.CurrentDrawModeEnum.PAINT, Singleton.DrawingAdapterManager.Mode);
 		Assert.Equal(0, terrainSprite.spriteId);
-		Tap(hud.Terrain);
+		InventoryScene.Tap(hud.Terrain);
 		Assert.Equal(DrawingAdapterManager.CurrentDrawModeEnum.ERASE, Singleton.DrawingAdapterManager.Mode);
 		EngineHost.RunFrames(10);
 		Assert.Equal(2, terrainSprite.spriteId);

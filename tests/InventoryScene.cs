@@ -179,6 +179,11 @@ public class InventoryScene
 		EngineHost.RunFrame();
 	}
 
+	public static void Tap(Component c)
+	{
+		Tap(c.transform.position.x, c.transform.position.y);
+	}
+
 	public static void Tap(float x, float y)
 	{
 		EngineHost.Touch(8, ScreenAt(x, y));

@@ -70,11 +70,6 @@ public class InventoryPageTests
 		return scene;
 	}
 
-	private static void Tap(Component c)
-	{
-		InventoryScene.Tap(c.transform.position.x, c.transform.position.y);
-	}
-
 	[Fact]
 	public void ItemPageLaysOutGroupsAndBadgesNewItemsUntilTapped()
 	{
@@ -92,7 +87,7 @@ public class InventoryPageTests
 		GameObject newTag = scene.Tabs.grid.transform.GetChild(0).GetComponent<UIInventoryTab>().newTag;
 		Assert.True(page.HasNewContent);
 		Assert.True(newTag.activeSelf);
-		Tap(page.Items["itemBomb"]);
+		InventoryScene.Tap(page.Items["itemBomb"]);
 		Assert.False(page.HasNewContent);
 		Assert.False(newTag.activeSelf);
 	}
@@ -110,7 +105,7 @@ public class InventoryPageTests
 		Assert.Equal("", Label("startPoint").QuantityText.Text);
 
 		// Tapping a missing item opens the loot box that holds it.
-		Tap(page.Items["itemBomb"]);
+		InventoryScene.Tap(page.Items["itemBomb"]);
 		PopupManager.OpenPopup popup = Singleton.MenuManager.Popups.OpenPopups.Last();
 		Assert.Equal(PopupManager.EPopupType.LOOT_BOX_WINDOW, popup.Type);
 		Assert.Equal("lootBoxGold", ((LootBoxWindow.LootBoxParams)popup.Parameters).LootBox.UID);
@@ -135,7 +130,7 @@ public class InventoryPageTests
 		Assert.Equal("Search", types.Single(t => t.TerrainType == GridTerrainBlockData.TerrainType.SAND).GetComponent<UIQuantityLabel>().QuantityText.Text);
 
 		UIIcon slopes = page.slopesSection.GetComponentsInChildren<UIIcon>().Single(i => i.name == "2_SlopeInTerrainButton");
-		Tap(slopes);
+		InventoryScene.Tap(slopes);
 		Assert.Equal(new[] { GameUI.GridTerrainEvents.Slopes }, terrainEvents);
 		Assert.Equal(slopes.SelectedColor.r, slopes.background.color.r);
 

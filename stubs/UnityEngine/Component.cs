@@ -98,10 +98,6 @@ namespace UnityEngine {
             EngineHost.StopCoroutines(this, c => c.methodName == methodName);
         }
 
-        public void StopAllCoroutines() {
-            EngineHost.StopCoroutines(this, c => true);
-        }
-
         public void InvokeRepeating(string methodName, float time, float repeatRate) {
             EngineHost.StartCoroutine(this, Repeat(methodName, time, repeatRate), "invoke:" + methodName);
         }

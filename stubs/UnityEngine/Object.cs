@@ -62,10 +62,6 @@ namespace UnityEngine {
             return original is Component ? (Object)map[original] : copy;
         }
 
-        public static T Instantiate<T>(T original) where T : Object {
-            return (T)Instantiate((Object)original);
-        }
-
         private static GameObject CloneHierarchy(GameObject source, Transform parent, Dictionary<object, object> map) {
             var copy = new GameObject(source.name);
             copy.layer = source.layer;

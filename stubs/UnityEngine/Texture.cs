@@ -33,10 +33,6 @@ namespace UnityEngine {
             _pixels[y * width + x] = c;
         }
 
-        public Color GetPixel(int x, int y) {
-            return _pixels[y * width + x];
-        }
-
         public void Apply() {
         }
 
