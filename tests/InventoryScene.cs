@@ -9,6 +9,7 @@ public class InventoryScene
 	public UIPageContainer Container;
 	public UITabContainer Tabs;
 	public GameObject ScrollCollider;
+	public UIInventoryViewportAdjuster Viewport;
 
 	public static tk2dSprite Sprite(GameObject go, params string[] names)
 	{
@@ -73,6 +74,7 @@ public class InventoryScene
 		GameObject button = Prefab(store, "Prefabs/Common/GridTerrainInventory/" + name);
 		button.AddComponent<BoxCollider>().size = new Vector3(180, 180, 1);
 		button.AddComponent<UIIcon>().background = Sprite(Child(button, "background"));
+		button.AddComponent<MeshRenderer>();
 	}
 
 	public static void Prefabs()
@@ -146,6 +148,14 @@ public class InventoryScene
 		scene.ScrollCollider.transform.position = new Vector3(300, -200, 1);
 		scene.ScrollCollider.AddComponent<BoxCollider>().size = new Vector3(600, 400, 1);
 		UIPagedController main = scene.ScrollCollider.AddComponent<UIPagedController>();
+
+		GameObject viewport = Root("viewport");
+		viewport.transform.position = new Vector3(300, -200, 0);
+		viewport.SetActive(false);
+		scene.Viewport = viewport.AddComponent<UIInventoryViewportAdjuster>();
+		scene.Viewport.inventoryViewport = viewport.AddComponent<GUIClippingViewport>();
+		scene.Viewport.verticalScrollColider = scene.ScrollCollider.GetComponent<BoxCollider>();
+		viewport.SetActive(true);
 
 		GameObject containerObject = Root("inventory");
 		containerObject.SetActive(false);

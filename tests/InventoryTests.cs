@@ -129,6 +129,16 @@ public class InventoryPageTests
 		Assert.Equal(DrawingAdapterManager.CurrentDrawModeEnum.PAINT, Singleton.DrawingAdapterManager.Mode);
 		Assert.Equal("Search", types.Single(t => t.TerrainType == GridTerrainBlockData.TerrainType.SAND).GetComponent<UIQuantityLabel>().QuantityText.Text);
 
+		// The viewport (600 x 400 around its centre) draws only the buttons inside it.
+		Assert.Equal((-300f, -200f), (scene.Viewport.inventoryViewport.localBottomLeftPosition.x, scene.Viewport.inventoryViewport.localBottomLeftPosition.y));
+		Assert.Equal((620f, 10f), (scene.Viewport.verticalScrollColider.size.x, scene.Viewport.verticalScrollColider.center.x));
+		UIIcon noSlopes = page.slopesSection.GetComponentsInChildren<UIIcon>().Single(i => i.name == "1_NoSlopesTerrainButton");
+		Assert.True(noSlopes.GetComponent<Renderer>().enabled);
+		noSlopes.transform.localPosition += new Vector3(0, -500, 0);
+		EngineHost.RunFrame();
+		Assert.False(noSlopes.GetComponent<Renderer>().enabled);
+		noSlopes.transform.localPosition += new Vector3(0, 500, 0);
+
 		UIIcon slopes = page.slopesSection.GetComponentsInChildren<UIIcon>().Single(i => i.name == "2_SlopeInTerrainButton");
 		InventoryScene.Tap(slopes);
 		Assert.Equal(new[] { GameUI.GridTerrainEvents.Slopes }, terrainEvents);
