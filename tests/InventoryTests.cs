@@ -5,7 +5,7 @@ using Xunit;
 
 public class InventoryTests
 {
-	private static InventoryScene Boot(string profileXml = null)
+	internal static InventoryScene Boot(string profileXml = null)
 	{
 		TestGame.Boot(profileXml: profileXml);
 		Singleton.SceneManager.ChangeScene(SceneManager.ESceneTypeExtended.CREATE);
@@ -63,11 +63,7 @@ public class InventoryPageTests
 
 	private static InventoryScene Boot()
 	{
-		TestGame.Boot(profileXml: FromOlderVersion);
-		Singleton.SceneManager.ChangeScene(SceneManager.ESceneTypeExtended.CREATE);
-		InventoryScene scene = InventoryScene.Load();
-		EngineHost.RunFrames(3);
-		return scene;
+		return InventoryTests.Boot(FromOlderVersion);
 	}
 
 	[Fact]
