@@ -33,6 +33,11 @@ public class AudioTests
 			Assert.Equal(0.8f, level.volume, 3);
 			Assert.False(menu.isPlaying);
 			Assert.Equal(AudioManager.SoundState.PLAYING, audio.IsMusicPlaying("levelTheme"));
+			// Requesting the track that is already playing changes nothing.
+			audio.PlayMusic("levelTheme", 1f);
+			EngineHost.RunFrames(3);
+			Assert.Equal(0.8f, level.volume, 3);
+			Assert.False(menu.isPlaying);
 
 			// A track that is not under Resources comes from the music bundle.
 			audio.PlayMusic("bonusTheme", 0f);

@@ -141,5 +141,11 @@ public class ControlsTests
 		Assert.Equal(3, recorder.Jumps.Count);
 		EngineHost.RunFrame();
 		Assert.Equal(IControlEvents.JumpDesc.JumpState.STOP, recorder.Jumps[3]);
+
+		// A quick tap, lifted before the next frame, jumps and then ends.
+		EngineHost.Touch(3, Screen(5, -3));
+		EngineHost.Lift(3);
+		EngineHost.RunFrames(3);
+		Assert.Equal(new[] { IControlEvents.JumpDesc.JumpState.JUMP, IControlEvents.JumpDesc.JumpState.STOP }, recorder.Jumps.GetRange(4, 2));
 	}
 }

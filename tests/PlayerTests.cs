@@ -125,11 +125,14 @@ public class PlayerTests
 
 		zorball.transform.position = new Vector3(0, 20, 0);
 		EngineHost.RunFrame();
-		Assert.NotEmpty(detected);
+		// One event a contact: the zorball's and its rider's.
+		Assert.Single(detected, d => d.Player == zorball.gameObject);
+		Assert.Single(detected, d => d.Player == hero);
 		Assert.Same(zoneObject, detected[0].LandingZone);
 		Assert.Equal(VehicleBase.EVehicleState.LANDING, zorball.VehicleState);
 		EngineHost.RunFrames(10);
 		Assert.Equal(new Vector3(0, 20.5f, 0), zorball.transform.position);
+		Assert.Equal(2, detected.Count);
 		Assert.Null(Singleton.PlayerManger.CurrentVehicle);
 		Assert.Null(hero.transform.parent);
 		Assert.Equal(0f, hidden.transform.localPosition.y);

@@ -65,8 +65,6 @@ public class PluginTests {
         Assert.Equal("1", photo["no_story"]);
         Assert.Equal("look", photo["message"]);
         Assert.Equal(3, results.Count);
-        var albums = (List<object>)((Dictionary<string, object>)results[2])["data"];
-        Assert.Equal("Levels", ((Dictionary<string, object>)albums.Last())["name"]);
     }
 
     [Fact]

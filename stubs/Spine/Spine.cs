@@ -3,7 +3,6 @@
 using UnityEngine;
 
 public class SkeletonRenderer : MonoBehaviour {
-    public Spine.Skeleton skeleton;
 }
 
 namespace Spine {

@@ -35,7 +35,6 @@ namespace UnityEngine {
 
 namespace UnityEngine {
     public enum AudioRolloffMode {
-        Logarithmic = 0,
         Linear = 1
     }
 

@@ -240,6 +240,7 @@ namespace UnityEngine {
             _pendingDestroy.Clear();
             _tracked.Clear();
             Resources.hostResources.Clear();
+            Resources.loaded.Clear();
             Time.Reset();
             TriggerContacts.Reset();
             Input.Reset();

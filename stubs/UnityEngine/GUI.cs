@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
     public enum TextAnchor {
-        UpperLeft = 0,
         MiddleCenter = 4
     }
 
@@ -85,9 +84,7 @@ namespace UnityEngine.Profiling {
 
 namespace UnityEngine {
     public enum TextAlignment {
-        Left = 0,
-        Center = 1,
-        Right = 2
+        Left = 0
     }
 
     /// <summary>A text mesh; its renderer's bounds are as wide as its text (characterSize a letter).</summary>

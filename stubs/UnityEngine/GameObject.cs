@@ -113,10 +113,6 @@ namespace UnityEngine {
             }
         }
 
-        public void SendMessage(string methodName, object value) {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
         public static GameObject Find(string name) {
             return EngineHost.Find(name);
         }

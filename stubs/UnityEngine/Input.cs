@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
     public enum KeyCode {
-        None = 0,
         Space = 32,
         UpArrow = 273
     }
@@ -62,10 +61,13 @@ namespace UnityEngine {
                     : (before.position.x != held.Value.x || before.position.y != held.Value.y) ? TouchPhase.Moved : TouchPhase.Stationary;
                 _touches.Add(new Touch { fingerId = held.Key, position = held.Value, phase = phase });
             }
-            foreach (int id in _lifted) {
-                _held.Remove(id);
+            foreach (Touch t in _touches) {
+                if (t.phase == TouchPhase.Ended) {
+                    _held.Remove(t.fingerId);
+                }
             }
-            _lifted.Clear();
+            // A touch lifted in the frame it began ends on the next frame.
+            _lifted.IntersectWith(_held.Keys);
         }
 
         internal static void Reset() {

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's physics: colliders with bounds taken from the transform, rigid
 // bodies that keep their settings, and trigger contacts. Each frame a trigger collider that starts
-// to overlap another collider sends OnTriggerEnter to both objects; nothing else is simulated.
+// to overlap another collider sends OnTriggerEnter once to each of the two objects; nothing else is
+// simulated.
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -53,11 +54,12 @@ namespace UnityEngine {
                     continue;
                 }
                 foreach (Collider other in colliders) {
-                    if (other == trigger || other.gameObject == trigger.gameObject || !Overlap(trigger.bounds, other.bounds)) {
+                    if (other == trigger || other.gameObject == trigger.gameObject || !Overlap(trigger.bounds, other.bounds)
+                        || now.Contains((other, trigger))) {
                         continue;
                     }
                     now.Add((trigger, other));
-                    if (!_touching.Contains((trigger, other))) {
+                    if (!_touching.Contains((trigger, other)) && !_touching.Contains((other, trigger))) {
                         EngineHost.SendToObject(trigger.gameObject, "OnTriggerEnter", other);
                         EngineHost.SendToObject(other.gameObject, "OnTriggerEnter", trigger);
                     }

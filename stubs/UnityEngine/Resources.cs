@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's assets: Resources.Load reads the files of the built Resources
-// folder by path without extension (text, images, WAV sounds); engine scene data such as prefabs is
-// handed in by the host with EngineHost.AddResource.
+// folder by path without extension (text, images, WAV sounds) and gives the same asset for the same
+// path until EngineHost.Reset; engine scene data such as prefabs is handed in by the host with
+// EngineHost.AddResource.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,12 +17,13 @@ namespace UnityEngine {
 
     public static class Resources {
         internal static readonly Dictionary<string, Object> hostResources = new Dictionary<string, Object>();
+        internal static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
         public static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
         public static Object Load(string path) {
             Object found;
-            if (hostResources.TryGetValue(path, out found)) {
+            if (hostResources.TryGetValue(path, out found) || loaded.TryGetValue(path, out found)) {
                 return found;
             }
             string dir = Path.GetDirectoryName(Path.Combine(Folder, path));
@@ -31,7 +33,7 @@ namespace UnityEngine {
             foreach (string file in Directory.GetFiles(dir, Path.GetFileName(path) + ".*")) {
                 Object asset = FromBytes(Path.GetFileNameWithoutExtension(file), Path.GetExtension(file), File.ReadAllBytes(file));
                 if (asset != null) {
-                    return asset;
+                    return loaded[path] = asset;
                 }
             }
             return null;

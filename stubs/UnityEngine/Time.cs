@@ -50,7 +50,6 @@ namespace UnityEngine {
         WindowsPlayer = 2,
         WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
         LinuxPlayer = 13
     }
 
