@@ -373,7 +373,7 @@ public class AudioManager
         {
             if (_music.trackFadingOut.isPlaying)
             {
-                float progress = 1 - (_volume.fadingOutCurrentTime / _volume.fadeTime);
+                float progress = _volume.fadeTime == 0f ? 0f : 1 - (_volume.fadingOutCurrentTime / _volume.fadeTime);
                 _music.trackFadingOut.volume =
                     Mathf.Lerp(0, _volume.fadingOutVolumeStart, MathUtils.Progress.Linear(progress));
 

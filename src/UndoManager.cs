@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The editor's undo queue. It reports when the queue empties and fills, and performs an undo when
-/// the undo button is pressed.
+/// The editor's undo queue. It reports when the queue empties and fills, performs an undo when the
+/// undo button is pressed, and starts each level empty.
 /// </summary>
 public class UndoManager
 {
@@ -37,6 +37,16 @@ public class UndoManager
 	public UndoManager()
 	{
 		Singleton.SiEventManager.RegisterEventHandler<GameUI.UndoButtonPressedEvent>(evt => Undo());
+		Singleton.SceneManager.OnLevelStaticManagers += OnLevelStaticManagers;
+	}
+
+	private void OnLevelStaticManagers(SceneManager.LevelStatePhase phase)
+	{
+		if (phase == SceneManager.LevelStatePhase.BEFORE_LOAD && _commands.Count > 0)
+		{
+			_commands.Clear();
+			Singleton.SiEventManager.RaiseSiEvent(Events.UndoQueueEvent.UNDO_QUEUE_EMPTY);
+		}
 	}
 
 	public void AddCommand(UndoCommand command)

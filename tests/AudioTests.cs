@@ -43,6 +43,11 @@ public class AudioTests
 			audio.PlayMusic("bonusTheme", 0f);
 			TestGame.RunUntil(() => audio.IsMusicPlaying("bonusTheme") == AudioManager.SoundState.PLAYING);
 			Assert.Equal(AudioManager.SoundState.PLAYING, audio.IsMusicPlaying("bonusTheme"));
+			// A switch with no fade silences and stops the old track at once.
+			EngineHost.RunFrame();
+			Assert.Equal(0f, level.volume);
+			Assert.False(level.isPlaying);
+			Assert.Equal(0.8f, menu.volume, 3);
 		}
 	}
 

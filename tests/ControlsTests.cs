@@ -82,6 +82,18 @@ public class ControlsTests
 		EngineHost.Lift(2);
 		EngineHost.RunFrames(2);
 
+		// A character riding a vehicle does not walk on the arrows.
+		Vehicle falcon = PlayerTests.MakeVehicle(VehicleBase.EVehicleType.FALCON, hero.transform.position);
+		EngineHost.RunFrame();
+		Vector3 seat = hero.transform.localPosition;
+		EngineHost.Touch(4, Screen(-2.5f, -3));
+		EngineHost.RunFrames(3);
+		Assert.Equal(IControlEvents.MoveDesc.MoveState.RIGHT, moves[3]);
+		Assert.Equal(seat, hero.transform.localPosition);
+		EngineHost.Lift(4);
+		EngineHost.RunFrames(2);
+		Object.Destroy(falcon.gameObject);
+
 		// In runner mode the next level's arrows are hidden and ignore touches.
 		Object.Destroy(arrows.gameObject);
 		Singleton.SceneManager.ChangeScene(SceneManager.ESceneTypeExtended.PLAY_COMMUNITY);
@@ -92,7 +104,7 @@ public class ControlsTests
 		Assert.Equal(0f, arrows.leftSprite.GetComponent<tk2dSprite>().color.a);
 		EngineHost.Touch(3, Screen(-2.5f, -3));
 		EngineHost.RunFrames(2);
-		Assert.Equal(3, moves.Count);
+		Assert.Equal(5, moves.Count);
 	}
 
 	[Fact]
@@ -112,8 +124,16 @@ public class ControlsTests
 		jump.PowerFistCollider = fist.AddComponent<BoxCollider>();
 		jump.PowerFistActive = true;
 		button.SetActive(true);
-		PlayerTests.Item("characterRigged11", ComponentItemData.PhysicsType.Character, Vector3.zero);
+		GameObject hero = PlayerTests.Item("characterRigged11", ComponentItemData.PhysicsType.Character, Vector3.zero);
 		EngineHost.RunFrames(3);
+
+		// A tap lifts the character, and it lands back at its take-off height.
+		EngineHost.Touch(4, Screen(5, -3));
+		EngineHost.Lift(4);
+		EngineHost.RunFrames(3);
+		Assert.True(hero.transform.position.y > 0.5f);
+		EngineHost.RunFrames(30);
+		Assert.Equal(0f, hero.transform.position.y);
 		var recorder = new Recorder();
 		jump.SetControlledObjectReference(recorder);
 

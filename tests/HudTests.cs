@@ -173,6 +173,15 @@ public class HudTests
 		Assert.Equal(0.5f, tutorial.Terrain.GetComponent<tk2dSprite>().color.a);
 		Assert.False(tutorial.Terrain.GetComponent<Collider>().enabled);
 		Object.Destroy(tutorial.Pin.gameObject);
+
+		// The command left in the last level is gone: the next level's first command turns undo on.
+		var undone = new List<UndoManager.UndoCommand>();
+		Singleton.SiEventManager.RegisterEventHandler<UndoManager.Events.UndoPerformedEvent>(e => undone.Add(e.Command));
+		Singleton.UndoManager.AddCommand(new UndoManager.UndoCommand { CommandType = UndoManager.UndoCommand.UndoCommandType.TERRAIN });
+		Assert.Equal(1f, tutorial.Undo.GetComponent<tk2dSprite>().color.a);
+		InventoryScene.Tap(tutorial.Undo);
+		Assert.Equal(UndoManager.UndoCommand.UndoCommandType.TERRAIN, undone.Single().CommandType);
+		Assert.Equal(0.5f, tutorial.Undo.GetComponent<tk2dSprite>().color.a);
 		Hud play = LoadLevelWithHud(SceneManager.ESceneTypeExtended.PLAY_COMMUNITY);
 		Assert.True(play.Undo == null);
 		Assert.True(play.Terrain == null);

@@ -23,7 +23,7 @@ public class PlayerTests
 		return go;
 	}
 
-	private static Vehicle MakeVehicle(VehicleBase.EVehicleType type, Vector3 position)
+	public static Vehicle MakeVehicle(VehicleBase.EVehicleType type, Vector3 position)
 	{
 		var go = new GameObject(type.ToString());
 		go.transform.position = position;
