@@ -2,8 +2,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Creates and drives the ad providers: interstitials (the what's-new image first) shown when the
-/// game asks, unless the player has ads removed or skipped for now, and rewarded videos from the
-/// first provider that has one. A reward an ad earns goes to the profile.
+/// game asks, only the what's-new while the player has ads removed or skipped for now, and rewarded
+/// videos from the first provider that has one. A reward an ad earns goes to the profile.
 /// </summary>
 public class AdsManager
 {
@@ -77,13 +77,11 @@ public class AdsManager
 	public bool TryToShowInterstitialAd()
 	{
 		DataManager.ProfileDataManager.ProfileDataViewer viewer = Singleton.DataManager.ProfileManager.Viewer;
-		if (viewer.IsPermanentSkipAds() || viewer.IsTemporarySkipAds())
-		{
-			return false;
-		}
+		// With ads removed, only the providers that cannot be skipped (news, not ads) still show.
+		bool skipAds = viewer.IsPermanentSkipAds() || viewer.IsTemporarySkipAds();
 		foreach (APInterstitialBase provider in _interstitialProviders)
 		{
-			if (provider.IsAdAvailable() && provider.ShowAd())
+			if (!(skipAds && provider.CanBeSkipped()) && provider.IsAdAvailable() && provider.ShowAd())
 			{
 				return true;
 			}

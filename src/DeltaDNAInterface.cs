@@ -109,8 +109,7 @@ public class DeltaDNAInterface
 					break;
 			}
 
-			// The cast truncates rather than rounds, so a float such as 4.99f times 100 can land
-			// just under 499 and be sent as 498.
+			// Rounded to whole minor units, so a float such as 4.99f times 100 is sent as 499.
 			newEvent.AddParam("productsSpent", new Product().SetRealCurrency(transaction.RealCurrency.Type, (int)Math.Round(transaction.RealCurrency.Amount * tmp)));
 
 			if (transaction.ProductsReceived != null)

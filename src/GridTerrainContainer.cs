@@ -1,6 +1,5 @@
 /// <summary>
-/// The level's terrain blocks: how many the level allows and how many are used; every change is
-/// reported to the HUD.
+/// The level's terrain blocks: how many the level allows and how many are used, reported to the HUD.
 /// </summary>
 public class GridTerrainContainer
 {
@@ -10,13 +9,6 @@ public class GridTerrainContainer
 	public GridTerrainContainer(int limit)
 	{
 		Limit = limit;
-	}
-
-	/// <summary>Blocks drawn (a positive count) or erased (a negative one).</summary>
-	public void ChangeUsed(int count)
-	{
-		Used += count;
-		Report();
 	}
 
 	public void Report()

@@ -64,19 +64,6 @@ public class ItemQuantityManager
 		Notify(uid, GetItemQuantity(uid));
 	}
 
-	public void ChangeTerrainQuantity(string economyUid, int change)
-	{
-		if (change > 0)
-		{
-			Singleton.DataManager.ProfileManager.Writer.AddTerrainQuantity(economyUid, change);
-		}
-		else
-		{
-			Singleton.DataManager.ProfileManager.Writer.SubstractTerrainQuantity(economyUid, -change);
-		}
-		Notify(economyUid, GetTerrainQuantity(economyUid));
-	}
-
 	private void Notify(string uid, int quantity)
 	{
 		if (OnItemQuantityChange != null)

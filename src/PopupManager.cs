@@ -3,8 +3,9 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Opens the popup windows. The windows are not part of this version, so the open popups and
-/// their parameters are kept in OpenPopups and logged. It also tells when the menu is entered by a
-/// signed-in user (after the login window).
+/// their parameters are kept in OpenPopups and logged, a message window with its title and text
+/// as its labels would show them. It also tells when the menu is entered by a signed-in user
+/// (after the login window).
 /// </summary>
 public class PopupManager
 {
@@ -36,7 +37,8 @@ public class PopupManager
 	public void ShowPopup(EPopupType type, PopupParams parameters, bool queued)
 	{
 		OpenPopups.Add(new OpenPopup { Type = type, Parameters = parameters, Queued = queued });
-		DebugUtils.Log("Popup " + type + " opened");
+		var message = parameters as MessageWindow.MessageParams;
+		DebugUtils.Log("Popup " + type + " opened" + (message != null ? ": " + Singleton.TextManager.GetText(message.Title) + " - " + Singleton.TextManager.GetText(message.Text) : ""));
 	}
 
 	private void OnLevelStart(SceneManager.LevelStatePhase phase)

@@ -77,6 +77,7 @@ public partial class DataManager
             }
             bool noMusicVolume = data.OptionsData == null || data.OptionsData.MusicVolume == null;
             bool noSoundVolume = data.OptionsData == null || data.OptionsData.SoundVolume == null;
+            bool noCurrency = data.CurrencyData == null;
             AddMissingContainers(data);
             if (noMusicVolume)
             {
@@ -86,7 +87,7 @@ public partial class DataManager
             {
                 data.OptionsData.SoundVolume.Value = Singleton.DataViewer.ApplicationSettings.GetSoundVolumeForMode(true);
             }
-            if (isNew)
+            if (isNew || noCurrency)
             {
                 data.CurrencyData.Hash = Usefull.Hash.GetHashCode(data.CurrencyData.Soft, data.CurrencyData.Hard, data.CurrencyData.Dust);
             }

@@ -115,7 +115,7 @@ public class Singleton : MonoBehaviour
 
 	private void OnApplicationPause(bool paused)
 	{
-		_rateThisAppManager.OnApplicationPause(paused);
+		_rateThisAppManager.OnApplicationPause(!paused);
 	}
 
 	private void OnApplicationQuit()

@@ -116,7 +116,8 @@ public class AdsTests
 		using (var server = new LocalServer(respond))
 		{
 			List<string> paths = server.Paths;
-			string dir = TestGame.Boot();
+			// The what's-new is news, not an ad: it shows with ads removed.
+			string dir = TestGame.Boot(profileXml: "<profile version=\"2.34\"><ads skipAds=\"true\" /></profile>");
 			TestGame.RunUntil(() => BlockCurtain.Shown.Contains(BlockCurtain.ECurtainType.ADS_MANAGER_SHOW_ADS));
 			Assert.Equal(new[] { "/whatsnew/whatsnewEnglish_tablet.png", "/whatsnew/whatsnew_tablet.png" }, paths.FindAll(p => p.StartsWith("/whatsnew")));
 			GameObject shown = GameObject.Find("_ScreenshootHelper_RuntimeSprite");
@@ -130,6 +131,8 @@ public class AdsTests
 			Assert.Null(GameObject.Find("_ScreenshootHelper_RuntimeSprite"));
 			Assert.Empty(BlockCurtain.Shown);
 			Assert.Equal("\"v1\"", File.ReadAllLines(DataManager.PathData.WhatsNewMetaFileName)[0]);
+			Assert.False(Singleton.AdsManager.TryToShowInterstitialAd());
+			Assert.True(AppLovin.HasPreloadedInterstitial());
 
 			TestGame.Restart(dir);
 			// The meta was read at the start; the 304 answer writes it again.

@@ -105,6 +105,13 @@ public class ProfileTests
 		Assert.Equal(7, TestGame.Viewer.GetDust());
 		Assert.True(TestGame.Viewer.IsCurrencyHashCodeValid());
 
+		// A saved profile without currency gets a currency that money changes accept.
+		TestGame.Boot(profileXml: Profile(""));
+		TestGame.Writer.ChangeMoney(25, 2);
+		Assert.Equal(25, TestGame.Viewer.GetSoft());
+		Assert.Equal(2, TestGame.Viewer.GetHard());
+		Assert.Equal(SceneManager.ESceneType.SCENE_MENU, Singleton.SceneManager.GetSceneType());
+
 		TestGame.Boot(profileXml: Profile("<currency soft=\"10\" hash=\"123\" />"));
 		TestGame.Writer.ChangeMoney(50, 0);
 		Assert.Equal(10, TestGame.Viewer.GetSoft());

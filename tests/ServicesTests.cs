@@ -19,6 +19,17 @@ public class ServicesTests
 		EngineHost.ApplicationPause(true);
 		Assert.Equal(1, TestGame.Viewer.GetRateDataSessionCount());
 
+		// A session is counted when the app is paused, not when it resumes: two hours after a boot
+		// three hours from the last session, the profile says five.
+		string dir = TestGame.Boot(profileXml: RateProfile("2.34", DateTime.UtcNow.AddHours(-3), 1));
+		Assert.Equal(1, TestGame.Viewer.GetRateDataSessionCount());
+		System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "profile.xml"), RateProfile("2.34", DateTime.UtcNow.AddHours(-5), 1));
+		Singleton.DataManager.ProfileManager.Load();
+		EngineHost.ApplicationPause(true);
+		Assert.Equal(2, TestGame.Viewer.GetRateDataSessionCount());
+		EngineHost.ApplicationPause(false);
+		Assert.Equal(2, TestGame.Viewer.GetRateDataSessionCount());
+
 		TestGame.Boot(profileXml: RateProfile("2.34", DateTime.UtcNow.AddHours(-5), 3));
 		Assert.Equal(4, TestGame.Viewer.GetRateDataSessionCount());
 		var rate = new RateThisAppManager();
