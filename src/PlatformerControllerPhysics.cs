@@ -32,12 +32,15 @@ public class PlatformerControllerPhysics : MonoBehaviour, IControlReceiver
 		}
 		float deltaTime = Singleton.TimeMachine.deltaTimeGame;
 		Vector3 position = transform.position + new Vector3(_direction * walkSpeed * deltaTime, _verticalSpeed * deltaTime, 0f);
-		_verticalSpeed -= _inAir ? gravity * deltaTime : 0f;
-		if (_inAir && position.y <= _takeOffHeight)
+		if (_inAir)
 		{
-			position.y = _takeOffHeight;
-			_inAir = false;
-			_verticalSpeed = 0f;
+			_verticalSpeed -= gravity * deltaTime;
+			if (position.y <= _takeOffHeight)
+			{
+				position.y = _takeOffHeight;
+				_inAir = false;
+				_verticalSpeed = 0f;
+			}
 		}
 		transform.position = position;
 	}

@@ -87,7 +87,7 @@ public partial class DataManager
             {
                 data.OptionsData.SoundVolume.Value = Singleton.DataViewer.ApplicationSettings.GetSoundVolumeForMode(true);
             }
-            if (isNew || noCurrency)
+            if (noCurrency)
             {
                 data.CurrencyData.Hash = Usefull.Hash.GetHashCode(data.CurrencyData.Soft, data.CurrencyData.Hard, data.CurrencyData.Dust);
             }
