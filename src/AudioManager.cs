@@ -267,6 +267,7 @@ public class AudioManager
                 {
                     _audioEventHandler.Initialize();
                     _ambientSoundManager.Initialize();
+                    Singleton.DataManager.ProfileManager.OnProfileDataRefresh -= OnProfileDataRefresh;
                     Singleton.DataManager.ProfileManager.OnProfileDataRefresh += OnProfileDataRefresh;
 
                     break;
@@ -311,7 +312,7 @@ public class AudioManager
         if (cameraMain == null)
         {
             cameraMain = Camera.main;
-            cameraTransform = cameraMain.transform;
+            cameraTransform = cameraMain == null ? null : cameraMain.transform;
         }
 
         UpdateListenerPosition();
@@ -400,6 +401,11 @@ public class AudioManager
 
     private void UpdateListenerPosition()
     {
+        if (cameraMain == null)
+        {
+            return;
+        }
+
         Vector3 listenerPosition = cameraTransform.position;
 
         if (Singleton.SceneManager.GetSceneType() == SceneManager.ESceneType.SCENE_GAME)
@@ -462,7 +468,7 @@ public class AudioManager
                 if (sound.targetVolume == 0)
                 {
                     sound.source.Stop();
-                    return;
+                    continue;
                 }
             }
 
@@ -536,15 +542,15 @@ public class AudioManager
         set
         {
             _volume.musicVolume = value;
-            // Zero stops the music. Any other value calls Play, except on devices where music is
-            // never played.
+            // Zero stops the music. Any other value starts it if it is stopped, except on devices
+            // where music is never played.
             if (value == 0)
             {
                 _music.trackPlaying.Stop();
             }
             else
             {
-                if (!Singleton.DataViewer.DeviceData.IsThisPrehistoricDevice())
+                if (!Singleton.DataViewer.DeviceData.IsThisPrehistoricDevice() && !_music.trackPlaying.isPlaying)
                 {
                     _music.trackPlaying.Play();
                 }
@@ -588,8 +594,9 @@ public class AudioManager
                     if (success)
                     {
                         musicClip = objects[0] as AudioClip;
-                        musicLoaded = true;
                     }
+
+                    musicLoaded = true;
 
                     return;
                 };
@@ -636,7 +643,7 @@ public class AudioManager
             _music.trackFadingOut = _music.trackPlaying;
             _music.trackPlaying = temp;
 
-            _volume.fadingOutVolumeStart = _music.trackFadingOut.volume;
+            _volume.fadingOutVolumeStart = _volume.musicVolume == 0f ? 0f : _music.trackFadingOut.volume / _volume.musicVolume;
             _music.trackPlaying.Stop();
             _music.trackPlaying.volume = 0f;
             _music.trackPlaying.clip = musicClip;
@@ -942,6 +949,7 @@ public class AudioManager
         source.volume = _volume.currentVolume * _volume.soundVolume * volume;
 
         soundEffect.uid = soundUid;
+        soundEffect.externalController = null;
         soundEffect.parentGameObject = parent;
         soundEffect.paused = false;
         soundEffect.volumeFadingTime = 0f;
@@ -1071,7 +1079,7 @@ public class AudioManager
         // The counter is restored before the limit check. A sound stopped here is then counted off
         // again when it is recycled.
         ChangeSoundCounter(sound.uid, 1);
-        if (!ShouldPlaySound(sound.uid))
+        if (GetSoundCounter(sound.uid) > sameUidSoundLimit)
         {
             sound.source.Stop();
         }
@@ -1214,7 +1222,20 @@ public class AudioManager
         {
             if (sound.externalController == key)
             {
-                sound.parentGameObject = newParent;
+                // Kept in step with the parent's ComponentAudio, as Play does: a parent without one
+                // is dropped.
+                if (sound.parentGameObject != null)
+                {
+                    sound.parentComponentAudio.ConnectedSounds--;
+                }
+
+                sound.parentComponentAudio = newParent == null ? null : newParent.GetComponent<ComponentAudio>();
+                sound.parentGameObject = sound.parentComponentAudio == null ? null : newParent;
+                if (sound.parentComponentAudio != null)
+                {
+                    sound.parentComponentAudio.ConnectedSounds++;
+                }
+
                 SilenceIfInvisible(sound);
                 return;
             }

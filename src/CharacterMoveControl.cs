@@ -151,7 +151,7 @@ public class CharacterMoveControl : BaseControlContainer, InputControl.IBaseInpu
 				_idOfTouchThatAreCurrentlyUsingArrows = -1;
 				_frameInWhichWeReleasedInput = Time.frameCount;
 			}
-			_listOfIdsWhichSelectedSomething.Remove(tapDescription.tapId);
+			while (_listOfIdsWhichSelectedSomething.Remove(tapDescription.tapId)) { }
 			return;
 		}
 		if (tapDescription.tapState == Gestures.Tap.TapState.TAP_STILL)

@@ -69,10 +69,10 @@ public class PlayerManager
 		else
 			if (phase == SceneManager.LevelStatePhase.END)
 			{
-				// The start point handlers added at START are not removed here, so each START adds
-				// another subscription to them.
 				Singleton.ItemManager.OnCreateItemOfType[ComponentItemData.PhysicsType.Character] -=
                     OnCreateItemCallback;
+				Singleton.ItemManager.OnCreateItemOfUID["startPoint"] -= OnCreateStartPoint;
+				Singleton.ItemManager.OnCreateItemOfUID["startPointRunner"] -= OnCreateStartPoint;
 				Singleton.SiEventManager.UnregisterEventHandler
                     <UndoManager.Events.UndoPerformedEvent>(OnUndoActionPerformed);
 				// Subscribers are dropped before RemoveCharacter, so its null notification reaches

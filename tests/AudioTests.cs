@@ -12,10 +12,18 @@ public class AudioTests
 	[Fact]
 	public void MusicCrossfadesBetweenTracksAndLoadsBundledOnes()
 	{
+		TestGame.Boot();
+		AudioManager audio = Singleton.AudioManager;
+		// A track whose bundle fails to load falls back to the menu theme.
+		using (new LocalServer(context => context.Response.StatusCode = 404))
+		{
+			audio.PlayMusic("bonusTheme", 1f);
+			TestGame.RunUntil(() => audio.IsMusicPlaying("menuTheme") == AudioManager.SoundState.PLAYING);
+			Assert.Equal(AudioManager.SoundState.PLAYING, audio.IsMusicPlaying("menuTheme"));
+		}
+
 		using (new LocalServer())
 		{
-			TestGame.Boot();
-			AudioManager audio = Singleton.AudioManager;
 			audio.PlayMusic("menuTheme", 1f);
 			EngineHost.RunFrames(40);
 			Assert.Equal(AudioManager.SoundState.PLAYING, audio.IsMusicPlaying("menuTheme"));
@@ -33,6 +41,9 @@ public class AudioTests
 			Assert.Equal(0.8f, level.volume, 3);
 			Assert.False(menu.isPlaying);
 			Assert.Equal(AudioManager.SoundState.PLAYING, audio.IsMusicPlaying("levelTheme"));
+			// Setting the music volume again goes on with the playing track.
+			audio.MusicVolume = audio.MusicVolume;
+			Assert.True(level.time > 0f);
 			// Requesting the track that is already playing changes nothing.
 			audio.PlayMusic("levelTheme", 1f);
 			EngineHost.RunFrames(3);
@@ -63,6 +74,11 @@ public class AudioTests
 		AudioManager.SoundExternalController second = audio.PlaySound("uiButtonClick");
 		Assert.Null(audio.PlaySound("uiButtonClick"));
 		Assert.Equal(AudioManager.SoundState.JUST_STARTED, audio.IsSoundPlaying(first));
+		// Unsilenced beside one other audible sound of its uid, a sound keeps playing.
+		audio.SoundSilenceOn(first, 0f);
+		audio.SoundSilenceOff(first);
+		EngineHost.RunFrame();
+		Assert.Equal(AudioManager.SoundState.PLAYING, audio.IsSoundPlaying(first));
 
 		// A silenced sound no longer counts for its uid; bringing it back over the limit stops it.
 		audio.SoundSilenceOn(first, 0f);
@@ -85,9 +101,16 @@ public class AudioTests
 		Assert.Equal(AudioManager.SoundState.NOT_EXIST, audio.IsSoundPlaying(second));
 		Assert.NotNull(audio.PlaySound("jingleLevelFail"));
 
-		// Sounds end after their clip's length.
+		// A sound given a parent after it started leaves that parent when it ends.
+		ComponentAudio parent = new GameObject("crate").AddComponent<ComponentAudio>();
+		audio.ChangeSoundParent(played[0], parent.gameObject);
+		Assert.Equal(1, parent.ConnectedSounds);
+
+		// Sounds end after their clip's length, with or without a main camera.
+		Object.Destroy(Camera.main.gameObject);
 		EngineHost.RunFrames(20);
 		Assert.All(played, c => Assert.Equal(AudioManager.SoundState.NOT_EXIST, audio.IsSoundPlaying(c)));
+		Assert.Equal(0, parent.ConnectedSounds);
 	}
 
 	[Fact]

@@ -52,9 +52,12 @@ public class ControlsTests
 		Singleton.SiEventManager.RegisterEventHandler<IControlEvents.MoveDesc>(d => moves.Add(d.moveState));
 		CharacterMoveControl arrows = MoveArrows();
 		GameObject hero = PlayerTests.Item("characterRigged11", ComponentItemData.PhysicsType.Character, Vector3.zero);
-		var draggable = new GameObject("spring");
-		draggable.layer = LayerMask.NameToLayer("ITEM_PART_TAP_ACTIVE");
-		draggable.AddComponent<BoxCollider>().size = new Vector3(2, 2, 1);
+		foreach (string name in new[] { "spring", "crate" })
+		{
+			var draggable = new GameObject(name);
+			draggable.layer = LayerMask.NameToLayer("ITEM_PART_TAP_ACTIVE");
+			draggable.AddComponent<BoxCollider>().size = new Vector3(2, 2, 1);
+		}
 		EngineHost.RunFrames(3);
 
 		EngineHost.Touch(1, Screen(-2.5f, -3));
@@ -73,7 +76,8 @@ public class ControlsTests
 		Assert.Equal(IControlEvents.MoveDesc.MoveState.STOP, moves[moves.Count - 1]);
 		Assert.True(hero.transform.position.x < 0f);
 
-		// A touch that first selected an item does not take the arrows when it slides onto them.
+		// A touch that first selected two items does not take the arrows when it slides onto them,
+		// and its id, once lifted, can take them again.
 		EngineHost.Touch(2, Screen(0, 0));
 		EngineHost.RunFrame();
 		EngineHost.Touch(2, Screen(-2.5f, -3));
@@ -86,11 +90,13 @@ public class ControlsTests
 		Vehicle falcon = PlayerTests.MakeVehicle(VehicleBase.EVehicleType.FALCON, hero.transform.position);
 		EngineHost.RunFrame();
 		Vector3 seat = hero.transform.localPosition;
-		EngineHost.Touch(4, Screen(-2.5f, -3));
+		EngineHost.Touch(2, Screen(3, -3));
+		EngineHost.RunFrame();
+		EngineHost.Touch(2, Screen(-2.5f, -3));
 		EngineHost.RunFrames(3);
 		Assert.Equal(IControlEvents.MoveDesc.MoveState.RIGHT, moves[3]);
 		Assert.Equal(seat, hero.transform.localPosition);
-		EngineHost.Lift(4);
+		EngineHost.Lift(2);
 		EngineHost.RunFrames(2);
 		Object.Destroy(falcon.gameObject);
 
