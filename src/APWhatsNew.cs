@@ -96,9 +96,9 @@ public class APWhatsNew : APInterstitialBase
             yield return new WaitForEndOfFrame();
         }
 
-        // Statuses up to and including 400 are taken as success here; anything above, an exception
-        // or no response goes to the fallback branch.
-        if (request.exception == null && request.response != null && request.response.status <= 400) 
+        // Statuses below 400 are taken as success here; anything else, an exception or no response
+        // goes to the fallback branch.
+        if (request.exception == null && request.response != null && request.response.status < 400) 
         {
             if (request.response.status != 304) {
                 downloadedMeta.ETag = request.response.GetHeader("ETag");
@@ -238,6 +238,7 @@ public class APWhatsNew : APInterstitialBase
         Singleton.InputHandler.TapGesture.OnTapGesture -= OnTap;
         GameObject.DestroyObject(go);
         go = null;
+        Object.Destroy(tex);
         tex = null;
         // Dropping the request releases the image bytes, and together with CacheEnabled being
         // false it forces a new download before the next show.

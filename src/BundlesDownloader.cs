@@ -74,11 +74,11 @@ public class BundlesDownloader : IBaseDownloader
 		if (CloudSetup.IsThisAProductionServer())
 		{
 			//Production
-			return "https://bundles.game.example/" + 2.06f + "/" + GetBuildTargetInRuntime() + "/" + BUNDLE_VERSION;
+			return "https://bundles.game.example/" + 2.06f.ToString(System.Globalization.CultureInfo.InvariantCulture) + "/" + GetBuildTargetInRuntime() + "/" + BUNDLE_VERSION;
         }
         else
         {
-			return "https://bundles-staging.game.example/" + 2.06f + "/" + GetBuildTargetInRuntime() + "/" + BUNDLE_VERSION;
+			return "https://bundles-staging.game.example/" + 2.06f.ToString(System.Globalization.CultureInfo.InvariantCulture) + "/" + GetBuildTargetInRuntime() + "/" + BUNDLE_VERSION;
         }
 	}
 
@@ -97,6 +97,12 @@ public class BundlesDownloader : IBaseDownloader
 		for (int i = 0; i < chkData.BundlesList.Count; i++)
 		{
 			if (chkData.BundlesList[i].IsEmbedded)
+			{
+				continue;
+			}
+
+			// HD bundles are not downloaded on devices without HD assets, so they are not required.
+			if (!Singleton.DataViewer.DeviceData.IsThisDeviceWithHDAssetsEnabled() && chkData.BundlesList[i].BundleType == "hd")
 			{
 				continue;
 			}
@@ -134,12 +140,16 @@ public class BundlesDownloader : IBaseDownloader
 				continue;
 			}
 			
-			// Finding the previous version wipes the whole cache, not just this bundle.
+			// Finding the previous version wipes the whole cache, not just this bundle, so the
+			// bundles already checked are checked again.
 			if (UnityEngine.Caching.IsVersionCached(bundlePath, BUNDLE_VERSION - 1))
 			{
 				DebugUtils.Log(bundlePath + " version " + (BUNDLE_VERSION - 1) + " is cached but version " + BUNDLE_VERSION + " is required\n clearing cache");
 				
 				Caching.ClearCache();
+				totalProgressFull = 0;
+				i = -1;
+				continue;
 			}
 			
 			if (UnityEngine.Caching.IsVersionCached(bundlePath, BUNDLE_VERSION))

@@ -90,6 +90,8 @@ public class DeltaDNAInterface
 				case "VND":
 				case "VUV":
 				case "XAF":
+				case "XOF":
+				case "XPF":
 					tmp = 1;
 					break;
 				case "BHD":
@@ -169,8 +171,8 @@ public class DeltaDNAInterface
 				newEvent.AddParam("productsSpent", productSpent);
 			}
 
-			// ItemTransaction is not null-checked here, unlike in LogIAPTransaction, so a received
-			// product without an item list throws.
+			// Every Products starts with an empty item list, so a transaction that received only
+			// currency has a count of zero here.
 			if (transaction.ProductsReceived != null && transaction.ProductsReceived.ItemTransaction.Count > 0)
 			{
 				Product productReceived = new Product();

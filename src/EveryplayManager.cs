@@ -167,7 +167,9 @@ public class EveryplayManager : MonoBehaviour
 	
 	void StartRecording()
 	{		
-		Everyplay.StartRecording();
+		// The level start both starts the recording and raises REC_START, so a running one is kept.
+		if(!Everyplay.IsRecording())
+			Everyplay.StartRecording();
 	}
 	
 	void StopRecording()

@@ -62,6 +62,10 @@ public class MessageManager
             case SceneManager.LevelStatePhase.START:
                 Singleton.CloudManager.User.OnUserStatusChanged += CustomMessageOnUserStatusChanged;
                 break;
+
+            case SceneManager.LevelStatePhase.END:
+                Singleton.CloudManager.User.OnUserStatusChanged -= CustomMessageOnUserStatusChanged;
+                break;
         }
     }
 

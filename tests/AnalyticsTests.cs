@@ -68,7 +68,7 @@ public class AnalyticsTests
 		Assert.Equal(new[] { new KeyValuePair<string, int>("Coins:GRIND", 30), new KeyValuePair<string, int>("Gemstones:PREMIUM", 1) }, spent.VirtualCurrencies);
 		Assert.Equal(new KeyValuePair<string, int>("itemBomb:ITEM", 1), ((Product)shop["productsReceived"]).Items.Single());
 
-		foreach (var price in new[] { ("JPY", 500000000L, 500), ("KWD", 1500000L, 1500), ("USD", 4990000L, 499) })
+		foreach (var price in new[] { ("JPY", 500000000L, 500), ("KWD", 1500000L, 1500), ("USD", 4990000L, 499), ("XOF", 500000000L, 500) })
 		{
 			var purchase = new GooglePurchase { orderId = "order", productId = "conReviveX1", originalJson = "{}", signature = "sig" };
 			var sku = new GoogleSkuInfo { title = "Revive", productId = "conReviveX1", priceAmountMicros = price.Item2, priceCurrencyCode = price.Item1 };
@@ -78,18 +78,18 @@ public class AnalyticsTests
 			Assert.Equal(price.Item3, paid.RealCurrencyAmount);
 		}
 		Assert.Equal(new KeyValuePair<string, int>("conReviveX1:CONSUMABLE", 1), ((Product)Recorded(0)["productsReceived"]).Items.Single());
-		Assert.Equal(3, inApps.Count);
+		Assert.Equal(4, inApps.Count);
 
 		Singleton.InAppManager.Restoring = true;
 		int recorded = DDNA.Instance.Recorded.Count;
 		tracker.InAppTraceTransaction(new TransactionTracker.TransactionInApp(new GooglePurchase { productId = "conReviveX1" },
 			new GoogleSkuInfo { productId = "conReviveX1", priceCurrencyCode = "USD" }));
-		Assert.Equal(3, inApps.Count);
+		Assert.Equal(4, inApps.Count);
 		Assert.Equal(recorded, DDNA.Instance.Recorded.Count);
 
 		// The background upload sends what was recorded.
 		UnityEngine.EngineHost.RunFrames(200);
 		Assert.Empty(DDNA.Instance.Recorded);
-		Assert.Equal(4, DDNA.Instance.Uploaded.Count);
+		Assert.Equal(5, DDNA.Instance.Uploaded.Count);
 	}
 }

@@ -33,5 +33,12 @@ public class MessageTests
 		TestGame.Restart(dir);
 		Assert.Single(TestGame.Viewer.GetNewsFeedEntries());
 		Assert.Empty(Singleton.MenuManager.Popups.OpenPopups);
+
+		// After several levels, a sign-in with a pending message makes one news entry.
+		Singleton.SceneManager.ChangeScene(SceneManager.ESceneTypeExtended.PLAY_COMMUNITY);
+		Singleton.SceneManager.ChangeScene(SceneManager.ESceneTypeExtended.MAIN_MENU);
+		Account("player-messages", "News|Later");
+		Singleton.CloudManager.User.SignIn();
+		Assert.Equal(2, TestGame.Viewer.GetNewsFeedEntries().Count());
 	}
 }

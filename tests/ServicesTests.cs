@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -79,6 +80,26 @@ public class ServicesTests
 			EngineHost.RunFrames(5);
 			Assert.Equal(requests, server.Paths.FindAll(p => p.EndsWith("music")).Count);
 			Assert.False(Singleton.RequiredDownloadsManager.IsDownloading);
+
+			// A device without HD assets and with a decimal comma gets the SD bundles at the same
+			// address into an empty cache, and needs nothing more.
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+			try
+			{
+				Caching.ClearCache();
+				TestGame.Restart(Application.persistentDataPath);
+				Singleton.DataViewer.DeviceData.HDAssets = false;
+				completed = false;
+				Singleton.RequiredDownloadsManager.OnAllDownloadsCompleted += () => completed = true;
+				TestGame.RunUntil(() => completed);
+				Assert.True(Caching.IsVersionCached(music, BundlesDownloader.BUNDLE_VERSION));
+				Assert.False(new BundlesDownloader().HasSomethingToDownload);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 		}
 	}
 
