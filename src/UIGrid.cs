@@ -76,7 +76,7 @@ public class UIGrid : MonoBehaviour
 			Transform child = tf.GetChild(i);
 			if (child == null)
 				continue;
-			if (!child.gameObject.activeSelf)
+			if (!child.gameObject.activeSelf && hideInactive)
 				continue;
 			
 			childs.Add(child);
@@ -89,26 +89,25 @@ public class UIGrid : MonoBehaviour
 		{			
 			if( arrangement == Arrangement.Horizontal )
 			{
-				// Centering uses at most maxPerLine cells. For example, 3 children 200 wide start
-				// at -200, so they sit at -200, 0 and 200.
-				startPos.x = -(cellWidth) * Mathf.Min(childs.Count, maxPerLine) / 2 + cellWidth / 2;					
+				// Centering uses at most maxPerLine cells (all of them in one line when it is 0 or
+				// less). For example, 3 children 200 wide start at -200, so they sit at -200, 0 and 200.
+				startPos.x = -(cellWidth) * Mathf.Min(childs.Count, maxPerLine > 0 ? maxPerLine : childs.Count) / 2 + cellWidth / 2;					
 			}
 			else
 			{					
-				// Precedence makes this (cellHeight * count) % maxPerLine, not count % maxPerLine.
-				// A maxPerLine of 0 divides by zero.
-				startPos.y = cellHeight * childs.Count % maxPerLine / 2 - cellHeight / 2;
+				// The same for a column, which runs downward from the top cell.
+				startPos.y = cellHeight * Mathf.Min(childs.Count, maxPerLine > 0 ? maxPerLine : childs.Count) / 2 - cellHeight / 2;
 			}
 		}
 		else if( Alignment == Align.RIGHT)
 		{
 			if( arrangement == Arrangement.Horizontal )
 			{
-				startPos.x = -(cellWidth) *  Mathf.Min(childs.Count, maxPerLine)  + cellWidth;					
+				startPos.x = -(cellWidth) *  Mathf.Min(childs.Count, maxPerLine > 0 ? maxPerLine : childs.Count)  + cellWidth;					
 			}
 			else
 			{					
-				startPos.y = cellHeight * childs.Count % maxPerLine - cellHeight;
+				startPos.y = cellHeight * Mathf.Min(childs.Count, maxPerLine > 0 ? maxPerLine : childs.Count) - cellHeight;
 			}
 		}
 	

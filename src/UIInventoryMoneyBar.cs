@@ -74,7 +74,7 @@ public class UIInventoryMoneyBar : MonoBehaviour
             // the balance with no count-up and no sound.
             if (_iCurrentSoftCurrency == -1)
                 _iPrevSoftCurrency = Singleton.DataManager.ProfileManager.Viewer.GetSoft();
-            else
+            else if (_iCurrentSoftCurrency != Singleton.DataManager.ProfileManager.Viewer.GetSoft())
             {
                 Singleton.AudioManager.PlaySound("cashCollect");
                 // The count restarts from the last target rather than the value on screen, so a
@@ -92,11 +92,11 @@ public class UIInventoryMoneyBar : MonoBehaviour
                 particleStarsSoft.enableEmission = true;
             }
 
-            // A change in either currency re-enters this block, so the sound plays for each
-            // currency that has been initialised, even if that currency did not change.
+            // A change in either currency re-enters this block; the sound plays for each currency
+            // that changed.
             if (_iCurrentHardCurrency == -1)
                 _iPrevHardCurrency = Singleton.DataManager.ProfileManager.Viewer.GetHard();
-            else
+            else if (_iCurrentHardCurrency != Singleton.DataManager.ProfileManager.Viewer.GetHard())
             {
                 Singleton.AudioManager.PlaySound("cashCollect");
                 _iPrevHardCurrency = _iCurrentHardCurrency;

@@ -234,16 +234,16 @@ public class UIPagedController : MonoBehaviour
 						OnCustomTap.Invoke( false, IsProxyController );
 					}
 					
-					if ( Mathf.Abs(distanceTraveled.x) > Mathf.Abs(distanceTraveled.y) )
+					if ( pageContainer != null && Mathf.Abs(distanceTraveled.x) > Mathf.Abs(distanceTraveled.y) )
 					{
 						// A flick is replayed as a full start, drag and end sequence. The
 						// horizontal delta is reduced to its sign (±1), while the vertical one
 						// keeps its distance.
 						pageContainer.OnDragStart(true, true, Vector3.zero);
-						pageContainer.OnDrag(Vector3.zero, new Vector3(Mathf.Sign(distanceTraveled.x), 0, 0), true);
+						pageContainer.OnDrag(Vector3.zero, new Vector3(Mathf.Sign(distanceTraveled.x), 0, 0), false);
 						pageContainer.OnDragStart(false, true, Vector3.zero);
 					}
-					else if ( Mathf.Abs(distanceTraveled.x) < Mathf.Abs(distanceTraveled.y) )
+					else if ( pageContainer != null && Mathf.Abs(distanceTraveled.x) < Mathf.Abs(distanceTraveled.y) )
 					{
 						pageContainer.OnDragStart(true, false, Vector3.zero);
 						pageContainer.OnDrag(Vector3.zero, new Vector3(0, distanceTraveled.y, 0), true);

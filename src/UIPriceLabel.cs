@@ -97,9 +97,8 @@ public class UIPriceLabel : MonoBehaviour
 		Vector3 newPricePos;
 
         Bounds tb = priceText.GetComponent<Renderer>().bounds;
-        // Here the text width is divided by the y scale, whereas GetWidth uses the x scale. The
-        // two agree only under uniform scale.
-        priceMeshW = (tb.size.x) / priceText.transform.lossyScale.y;
+        // The text width is divided by the x scale, as in GetWidth.
+        priceMeshW = (tb.size.x) / priceText.transform.lossyScale.x;
         coinMeshW = currency.currentCurrencySprite.GetBounds().size.x;
         if (useHardCurrency == Type.CASH)
         {

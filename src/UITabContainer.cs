@@ -52,10 +52,10 @@ public class UITabContainer : MonoBehaviour
     public void CreateTabs(List<string> tabSpritesName, List<UIVerticalPage> pages )
     {
         int count = tabSpritesName.Count;
-        // An empty list leaves uiTabIcons unset. SetActiveTab and onTabClicked then fail on a null
-        // array.
+        // An empty list makes no tabs.
         if(count == 0)
         {
+            uiTabIcons = new UIInventoryTab[0];
             return;
         }
         uiTabIcons = new UIInventoryTab[count];
@@ -86,12 +86,12 @@ public class UITabContainer : MonoBehaviour
             if (pages[i].HasNewContent)
             {
                 uiTabIcons[i].SetNewTag(true);
-                pages[i].OnNewContentAvailableEvent += uiTabIcons[i].OnNewContentAvailable;
             }
             else
             {
                 uiTabIcons[i].SetNewTag(false);
             }
+            pages[i].OnNewContentAvailableEvent += uiTabIcons[i].OnNewContentAvailable;
         }
 
         // The tabs share the page width equally. For example, a width of 600 with 4 tabs gives

@@ -124,11 +124,14 @@ public class UIVerticalPage : MonoBehaviour
     }
 
     /// <summary>
-    /// Duplicates are stored as given, so one Remove can leave the same uid still listed.
+    /// Duplicates are stored as given, so one Remove can leave the same uid still listed. Fires true
+    /// only when the first new id is added.
     /// </summary>
     protected void AddNewContent(string uid)
     {
         _listOfNewPurchasesIds.Add(uid);
+        if (_listOfNewPurchasesIds.Count == 1)
+            OnNewContentAvailableEvent(true);
     }
     #endregion
 

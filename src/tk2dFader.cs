@@ -108,6 +108,7 @@ public class tk2dFader : MonoBehaviour {
     }
 
     public void Reset() {
+        StopCoroutine("Fader");
         m_currentAlpha = _startAlpha;
         Color c = GetColor();
         c.a = m_currentAlpha;

@@ -41,6 +41,9 @@ public class tk2dHelper {
     Texture2D texture = null;
 
     texture = LoadImageFile(stream);
+    if (texture == null) {
+      return null;
+    }
 
     // The stream overloads use the decoded image's own size; the texWidth and texHeight arguments
     // are not used.
@@ -62,7 +65,8 @@ public class tk2dHelper {
   }
 
 	public static tk2dSpriteCollectionData CreateTexturedSpriteCollectionData(Stream stream, int texWidth, int texHeight, bool useTk2dCamera) {
-    return CreateTexturedSprite(stream, texWidth, texHeight,useTk2dCamera).Collection;
+    tk2dSprite s = CreateTexturedSprite(stream, texWidth, texHeight,useTk2dCamera);
+    return s == null ? null : s.Collection;
   }
 
   public static tk2dSpriteCollectionData CreateTexturedSpriteCollectionData(Texture2D texture, int texWidth, int texHeight, bool useTk2dCamera) {
@@ -74,6 +78,9 @@ public class tk2dHelper {
   /// </summary>
   public static tk2dSprite CreateTexturedSprite(Stream stream, int texWidth, int texHeight, bool useTk2dCamera) {
     GameObject o = CreateGameObjectWithTexturedSprite(stream, texWidth, texHeight, useTk2dCamera);
+    if (o == null) {
+      return null;
+    }
     tk2dSprite s = o.GetComponent<tk2dSprite>();
     GameObject.DestroyObject(o);
     return s;

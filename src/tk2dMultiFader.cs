@@ -40,6 +40,11 @@ public class tk2dMultiFader:MonoBehaviour
             {
                 _baseAlpha = _sprite.color.a;
             }
+            // An object added while invisible fades in to full alpha.
+            if (_baseAlpha == 0f)
+            {
+                _baseAlpha = 1f;
+            }
 		}
 
 		public GameObject tk2dObjectHolder
@@ -223,6 +228,8 @@ public class tk2dMultiFader:MonoBehaviour
 	public void Update()
 	{
 		if( _visibilityState == VisibilityState.SHOW_IN_PROGRESS ){
+			// The fade ends once every object is opaque, and completes once for the group.
+			bool allDone = true;
 			foreach ( tk2dFadeObject tmp in _listOfFaders  ) {
 				float fAlpha = tmp.GetRelativeAlpha();
 				if (fAlpha < 1f) {
@@ -230,20 +237,25 @@ public class tk2dMultiFader:MonoBehaviour
 
 					if (fAlpha >= 1f) {
 						fAlpha = 1f;
-
-						_visibilityState=VisibilityState.SHOW;
-						
-                        if(OnFadeCompleted != null)
-                        {
-                            OnFadeCompleted(this, 1.0f);
-                        }
                     }
+					else {
+						allDone = false;
+					}
 						
 					tmp.SetRelativeAlpha(fAlpha);
 				}
 			}
+			if (allDone) {
+				_visibilityState=VisibilityState.SHOW;
+
+				if(OnFadeCompleted != null)
+				{
+					OnFadeCompleted(this, 1.0f);
+				}
+			}
 		}
 		else if(_visibilityState == VisibilityState.HIDE_IN_PROGRESS ){
+			bool allDone = true;
 			foreach ( tk2dFadeObject tmp in _listOfFaders  ) {
 				float fAlpha = tmp.GetRelativeAlpha();
 				if (fAlpha > 0f) {
@@ -251,16 +263,20 @@ public class tk2dMultiFader:MonoBehaviour
 
 					if (fAlpha <= 0f ){
 						fAlpha = 0f;
-
-						_visibilityState=VisibilityState.HIDE;
-						
-                        if(OnFadeCompleted != null)
-                        {
-                            OnFadeCompleted(this, 0.0f);
-                        }
                     }
+					else {
+						allDone = false;
+					}
 						
 					tmp.SetRelativeAlpha(fAlpha);
+				}
+			}
+			if (allDone) {
+				_visibilityState=VisibilityState.HIDE;
+
+				if(OnFadeCompleted != null)
+				{
+					OnFadeCompleted(this, 0.0f);
 				}
 			}
 		}

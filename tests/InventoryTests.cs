@@ -52,6 +52,34 @@ public class InventoryTests
 		InventoryScene.Swipe(400, -350, 0, 60, 12);
 		EngineHost.RunFrames(60);
 		Assert.Equal(300f, first.transform.localPosition.y, 0);
+
+		// A quick flick on a controller without a page container is no tap.
+		var taps = new List<bool>();
+		GameObject loose = InventoryScene.Root("loose");
+		loose.transform.position = new Vector3(-400, -300, 0);
+		loose.AddComponent<BoxCollider>().size = new Vector3(100, 100, 1);
+		loose.AddComponent<UIPagedController>().OnCustomTap = (fast, proxy) => taps.Add(fast);
+		EngineHost.RunFrame();
+		InventoryScene.Swipe(-400, -300, 40, 0, 1);
+		Assert.Equal(new[] { false }, taps);
+
+		// A centred column puts its middle cell on the grid's origin.
+		UIGrid column = InventoryScene.Root("column").AddComponent<UIGrid>();
+		column.arrangement = UIGrid.Arrangement.Vertical;
+		column.Alignment = UIGrid.Align.CENTER;
+		column.maxPerLine = 3;
+		column.cellHeight = 100;
+		for (int i = 0; i < 3; i++)
+		{
+			InventoryScene.Child(column.gameObject, "cell" + i);
+		}
+		EngineHost.RunFrame();
+		Assert.Equal(new[] { 100f, 0f, -100f }, Enumerable.Range(0, 3).Select(i => column.transform.GetChild(i).localPosition.y));
+
+		// A tab bar made with no tabs has none to mark.
+		UITabContainer noTabs = InventoryScene.Root("noTabs").AddComponent<UITabContainer>();
+		noTabs.CreateTabs(new List<string>(), new List<UIVerticalPage>());
+		noTabs.SetActiveTab(0);
 	}
 }
 

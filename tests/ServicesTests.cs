@@ -164,21 +164,31 @@ public class ServicesTests
 		fader.spritess = new tk2dBaseSprite[] { sprite };
 		fader.textmeshes = new[] { text };
 		faderObject.SetActive(true);
-		float completed = -1f;
-		fader.OnFadeCompleted += (f, alpha) => completed = alpha;
+		var completed = new List<float>();
+		fader.OnFadeCompleted += (f, alpha) => completed.Add(alpha);
 
+		// An object added during the fade-out fades with the group, which completes once.
 		fader.StartFadeOut(0.2f);
 		EngineHost.RunFrames(3);
 		Assert.InRange(sprite.color.a, 0.1f, 0.7f);
-		EngineHost.RunFrames(5);
+		tk2dSprite late = new GameObject("late").AddComponent<tk2dSprite>();
+		fader.AddObject(late.gameObject);
+		EngineHost.RunFrames(8);
 		Assert.Equal(0f, sprite.color.a);
 		Assert.Equal(0f, text.color.a);
-		Assert.Equal(0f, completed);
+		Assert.Equal(0f, late.color.a);
+		Assert.Equal(new[] { 0f }, completed);
 
 		fader.StartFadeIn(0f);
 		Assert.Equal(0.8f, sprite.color.a, 3);
 		Assert.Equal(1f, text.color.a);
-		Assert.Equal(1f, completed);
+		Assert.Equal(1f, completed.Last());
+
+		// A fade-in of a group that is still opaque completes on the next frame.
+		fader.StartFadeOut(0.2f);
+		fader.StartFadeIn(0.2f);
+		EngineHost.RunFrame();
+		Assert.Equal(new[] { 0f, 1f, 1f }, completed);
 	}
 
 	[Fact]

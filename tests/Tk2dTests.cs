@@ -41,6 +41,14 @@ public class Tk2dTests {
         fader.Reset();
         Assert.Equal(0.5f, sprite.color.a);
         Assert.False(fader.Completed);
+
+        // A reset during a fade ends it.
+        fader.StartFadeIn();
+        EngineHost.RunFrames(2);
+        fader.Reset();
+        EngineHost.RunFrames(10);
+        Assert.Equal(0.5f, sprite.color.a);
+        Assert.False(fader.Completed);
     }
 
     // A 2x1 PNG: one red and one green pixel.
