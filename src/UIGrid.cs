@@ -85,29 +85,31 @@ public class UIGrid : MonoBehaviour
 		if (sorted)
 			childs.Sort(SortByName);
 		
+		// Cells in the first line: all children when maxPerLine is 0 or less.
+		int lineCells = maxPerLine > 0 ? Mathf.Min(childs.Count, maxPerLine) : childs.Count;
 		if( Alignment == Align.CENTER)
 		{			
 			if( arrangement == Arrangement.Horizontal )
 			{
-				// Centering uses at most maxPerLine cells (all of them in one line when it is 0 or
-				// less). For example, 3 children 200 wide start at -200, so they sit at -200, 0 and 200.
-				startPos.x = -(cellWidth) * Mathf.Min(childs.Count, maxPerLine > 0 ? maxPerLine : childs.Count) / 2 + cellWidth / 2;					
+				// Centering uses the first line's cells. For example, 3 children 200 wide start
+				// at -200, so they sit at -200, 0 and 200.
+				startPos.x = -(cellWidth) * lineCells / 2 + cellWidth / 2;					
 			}
 			else
 			{					
 				// The same for a column, which runs downward from the top cell.
-				startPos.y = cellHeight * Mathf.Min(childs.Count, maxPerLine > 0 ? maxPerLine : childs.Count) / 2 - cellHeight / 2;
+				startPos.y = cellHeight * lineCells / 2 - cellHeight / 2;
 			}
 		}
 		else if( Alignment == Align.RIGHT)
 		{
 			if( arrangement == Arrangement.Horizontal )
 			{
-				startPos.x = -(cellWidth) *  Mathf.Min(childs.Count, maxPerLine > 0 ? maxPerLine : childs.Count)  + cellWidth;					
+				startPos.x = -(cellWidth) *  lineCells  + cellWidth;					
 			}
 			else
 			{					
-				startPos.y = cellHeight * Mathf.Min(childs.Count, maxPerLine > 0 ? maxPerLine : childs.Count) - cellHeight;
+				startPos.y = cellHeight * lineCells - cellHeight;
 			}
 		}
 	
