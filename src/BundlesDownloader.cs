@@ -158,7 +158,7 @@ public class BundlesDownloader : IBaseDownloader
 				DebugUtils.Log("Bundle present: " + bundlePath + " " + BUNDLE_VERSION);
 
 				totalProgressFull++;
-				_downloadProgress = totalProgressFull / (float)count;
+				_downloadProgress = totalProgressFull / count;
 			}
 			else
 			{
@@ -169,14 +169,13 @@ public class BundlesDownloader : IBaseDownloader
 					{
 						// Completed bundles plus the current fraction: 2 done of 4 at 0.5 gives
 						// 2.5/4 = 0.625.
-						float tempProgress = totalProgressFull + www.progress;
-						_downloadProgress = Mathf.Clamp01(tempProgress / ((float)count));
+						_downloadProgress = Mathf.Clamp01((totalProgressFull + www.progress) / count);
 
 						yield return new WaitForEndOfFrame();
 					}
 
 					totalProgressFull++;
-					_downloadProgress = Mathf.Clamp01(totalProgressFull / (float)count);
+					_downloadProgress = Mathf.Clamp01(totalProgressFull / count);
 
 					if (string.IsNullOrEmpty(www.error))
 					{

@@ -550,34 +550,34 @@ public partial class DataManager
 			/// </summary>
 			public bool WasPlayTutorialStarted()
 			{
-				return (int)Singleton.DataManager.ProfileManager.Viewer.GetTutorialPhase() >= (int)ProfileDataViewer.ETutorialPhase.PLAY_STARTED;
+				return Singleton.DataManager.ProfileManager.Viewer.GetTutorialPhase() >= ProfileDataViewer.ETutorialPhase.PLAY_STARTED;
 			}
 	
 			public bool WasPlayTutorialCompleted()
 			{
-				return (int)Singleton.DataManager.ProfileManager.Viewer.GetTutorialPhase() >= (int)ProfileDataViewer.ETutorialPhase.PLAY_COMPLETED;
+				return Singleton.DataManager.ProfileManager.Viewer.GetTutorialPhase() >= ProfileDataViewer.ETutorialPhase.PLAY_COMPLETED;
 			}
 	
 			public bool WasCreationTutorialStarted()
 			{
-				return (int)Singleton.DataManager.ProfileManager.Viewer.GetTutorialPhase() >= (int)ProfileDataViewer.ETutorialPhase.CREATE_STARTED;
+				return Singleton.DataManager.ProfileManager.Viewer.GetTutorialPhase() >= ProfileDataViewer.ETutorialPhase.CREATE_STARTED;
 			}
 	
 			public bool WasCreationTutorialCompleted()
 			{
-				return (int)Singleton.DataManager.ProfileManager.Viewer.GetTutorialPhase() >= (int)ProfileDataViewer.ETutorialPhase.CREATE_COMPLETED;
+				return Singleton.DataManager.ProfileManager.Viewer.GetTutorialPhase() >= ProfileDataViewer.ETutorialPhase.CREATE_COMPLETED;
 			}
 	
 			public bool WasGalaxyViewed()
 			{
-				return (int)Singleton.DataManager.ProfileManager.Viewer.GetTutorialPhase() >= (int)ProfileDataViewer.ETutorialPhase.GALAXY_VIEWED;
+				return Singleton.DataManager.ProfileManager.Viewer.GetTutorialPhase() >= ProfileDataViewer.ETutorialPhase.GALAXY_VIEWED;
 			}
  	
 			public bool WasUserFirstChoose()
 			{
 				// Strictly greater: the user counts as having chosen only after leaving
 				// WAIT_FOR_USER_CHOOSE, not while still in it.
-				return (int)Singleton.DataManager.ProfileManager.Viewer.GetTutorialPhase() > (int)ProfileDataViewer.ETutorialPhase.WAIT_FOR_USER_CHOOSE;
+				return Singleton.DataManager.ProfileManager.Viewer.GetTutorialPhase() > ProfileDataViewer.ETutorialPhase.WAIT_FOR_USER_CHOOSE;
 			}
 	
 			public bool IsTutorialStarted()

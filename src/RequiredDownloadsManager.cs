@@ -82,7 +82,7 @@ public class RequiredDownloadsManager
 		}
 
         // Plain mean: one downloader at 1.0 and one at 0.5 gives 0.75.
-        progress /= (float)_downloaders.Count;
+        progress /= _downloaders.Count;
 
         return Mathf.Clamp01(progress);
 	}

@@ -37,7 +37,7 @@ public class UIInventoryMoneyBar : MonoBehaviour
 			// Each frame closes a tenth of the remaining gap, rounded away from zero so it always
 			// lands exactly; e.g. 100 to 155 steps +6 (55/10 = 5.5, ceiling 6), then +5, and so
 			// on.
-			float softChangePerTick = ((float)(_iCurrentSoftCurrency - _iPrevSoftCurrency)) / ((float)(10));
+			float softChangePerTick = (_iCurrentSoftCurrency - _iPrevSoftCurrency) / 10f;
 			if (_iPrevSoftCurrency < _iCurrentSoftCurrency) {
                 _iPrevSoftCurrency += Mathf.CeilToInt(softChangePerTick);
 			} else {
@@ -46,7 +46,7 @@ public class UIInventoryMoneyBar : MonoBehaviour
                 _iPrevSoftCurrency += Mathf.FloorToInt(softChangePerTick);
             }
 
-            float hardChangePerTick = ((float)(_iCurrentHardCurrency - _iPrevHardCurrency)) / ((float)(10));
+            float hardChangePerTick = (_iCurrentHardCurrency - _iPrevHardCurrency) / 10f;
 			if (_iPrevHardCurrency < _iCurrentHardCurrency) {
                 _iPrevHardCurrency += Mathf.CeilToInt(hardChangePerTick);
 			} else {
