@@ -65,8 +65,7 @@ public class APVideoDebugProvider : APInterface
     void PrepareAd()
     {
         // adID indexes the path array, so it must be 0 or 1.
-        string path_ResourceToLoad = _debugAdTexturePaths[_adID];
-        _debugAdTexture = Resources.Load(path_ResourceToLoad, typeof(Texture2D)) as Texture2D;
+        _debugAdTexture = Resources.Load(_debugAdTexturePaths[_adID], typeof(Texture2D)) as Texture2D;
     }
 
     void AdCloseButton()

@@ -291,7 +291,7 @@ public class AudioManager
                         }
 
                         _sounds.usedSoundList[c].parentGameObject = null;
-                        StopSound(_sounds.usedSoundList[c].externalController, 1f);
+                        StopSound(_sounds.usedSoundList[c].externalController, soundsFadingTime);
                     }
 
                     break;
@@ -892,7 +892,7 @@ public class AudioManager
     // ////// PRIVATE
     // SOUND
 
-    private Sound.SoundEffect Play(AudioClip musicClip, GameObject parent, float volume, bool looping,
+    private Sound.SoundEffect Play(AudioClip clip, GameObject parent, float volume, bool looping,
         string soundUid)
     {
         // Reuses the most recently freed effect first, or creates a new one when the pool is
@@ -958,7 +958,7 @@ public class AudioManager
         soundEffect.silenceMode = false;
         soundEffect.currentVolume = volume;
 
-        source.clip = musicClip;
+        source.clip = clip;
         source.loop = looping;
 
         source.Play();
@@ -1038,7 +1038,7 @@ public class AudioManager
         }
     }
 
-    private void SoundSilenceOn(Sound.SoundEffect sound, float fadingTime = 1f)
+    private void SoundSilenceOn(Sound.SoundEffect sound, float fadingTime = soundsFadingTime)
     {
         // Ignores sounds that have already finished.
         if (!sound.paused && !sound.source.isPlaying)
@@ -1062,7 +1062,7 @@ public class AudioManager
         ChangeSoundCounter(sound.uid, -1);
     }
 
-    private void SoundSilenceOff(Sound.SoundEffect sound, float fadingTime = 1f)
+    private void SoundSilenceOff(Sound.SoundEffect sound, float fadingTime = soundsFadingTime)
     {
         if (!sound.paused && !sound.source.isPlaying)
         {
@@ -1085,7 +1085,7 @@ public class AudioManager
         }
     }
 
-    public void SoundSilenceOn(SoundExternalController key, float fadingTime = 1f)
+    public void SoundSilenceOn(SoundExternalController key, float fadingTime = soundsFadingTime)
     {
         foreach (Sound.SoundEffect sound in _sounds.usedSoundList)
         {
@@ -1097,7 +1097,7 @@ public class AudioManager
         }
     }
 
-    public void SoundSilenceOff(SoundExternalController key, float fadingTime = 1f)
+    public void SoundSilenceOff(SoundExternalController key, float fadingTime = soundsFadingTime)
     {
         foreach (Sound.SoundEffect sound in _sounds.usedSoundList)
         {

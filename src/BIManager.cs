@@ -234,15 +234,11 @@ public class BIManager
 	{
 		var parametersDict = new Dictionary<string,string>();
 
-		var key1 = "CURRENT_SOFT";
 		// Balances are read at the moment of logging, so an event logged after a purchase or
 		// reward reports the balance after that change.
-		var value1 = Singleton.DataManager.ProfileManager.Viewer.GetSoft().ToString();
-		parametersDict.Add(key1, value1);
+		parametersDict.Add("CURRENT_SOFT", Singleton.DataManager.ProfileManager.Viewer.GetSoft().ToString());
 
-		var key2 = "CURRENT_HARD";
-		var value2 = Singleton.DataManager.ProfileManager.Viewer.GetHard().ToString();
-		parametersDict.Add(key2, value2);
+		parametersDict.Add("CURRENT_HARD", Singleton.DataManager.ProfileManager.Viewer.GetHard().ToString());
 
 		biWrappers.ForEach(biWrapper =>
 		{
@@ -256,13 +252,9 @@ public class BIManager
 		// A parameterName of "CURRENT_SOFT" or "CURRENT_HARD" makes the matching Add below throw
 		// ArgumentException.
 		var parametersDict = new Dictionary<string, string>() { { parameterName, parameterValue } };
-		var key1 = "CURRENT_SOFT";
-		var value1 = Singleton.DataManager.ProfileManager.Viewer.GetSoft().ToString();
-		parametersDict.Add(key1, value1);
+		parametersDict.Add("CURRENT_SOFT", Singleton.DataManager.ProfileManager.Viewer.GetSoft().ToString());
 
-		var key2 = "CURRENT_HARD";
-		var value2 = Singleton.DataManager.ProfileManager.Viewer.GetHard().ToString();
-		parametersDict.Add(key2, value2);
+		parametersDict.Add("CURRENT_HARD", Singleton.DataManager.ProfileManager.Viewer.GetHard().ToString());
 
 		biWrappers.ForEach(biWrapper =>
 		{

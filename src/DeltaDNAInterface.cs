@@ -67,7 +67,7 @@ public class DeltaDNAInterface
 			newEvent.AddParam("userLevel", transaction.UserLevel);
 
 			// put real money spent context in CENTS!
-			float tmp = 0;
+			float minorUnitsPerMajorUnit = 0;
 			// Scale factor from major units to the currency's minor units: zero-decimal currencies
 			// use 1, three-decimal currencies 1000, CLF 10000, everything else 100. Example: 4.99
 			// USD becomes 499, 500 JPY stays 500, 1.5 KWD becomes 1500.
@@ -92,7 +92,7 @@ public class DeltaDNAInterface
 				case "XAF":
 				case "XOF":
 				case "XPF":
-					tmp = 1;
+					minorUnitsPerMajorUnit = 1;
 					break;
 				case "BHD":
 				case "IQD":
@@ -101,18 +101,18 @@ public class DeltaDNAInterface
 				case "LYD":
 				case "OMR":
 				case "TND":
-					tmp = 1000;
+					minorUnitsPerMajorUnit = 1000;
 					break;
 				case "CLF":
-					tmp = 10000;
+					minorUnitsPerMajorUnit = 10000;
 					break;
 				default:
-					tmp = 100;
+					minorUnitsPerMajorUnit = 100;
 					break;
 			}
 
 			// Rounded to whole minor units, so a float such as 4.99f times 100 is sent as 499.
-			newEvent.AddParam("productsSpent", new Product().SetRealCurrency(transaction.RealCurrency.Type, (int)Math.Round(transaction.RealCurrency.Amount * tmp)));
+			newEvent.AddParam("productsSpent", new Product().SetRealCurrency(transaction.RealCurrency.Type, (int)Math.Round(transaction.RealCurrency.Amount * minorUnitsPerMajorUnit)));
 
 			if (transaction.ProductsReceived != null)
 			{

@@ -121,8 +121,8 @@ public class MemInfo : MonoBehaviour {
             _memTex = 0;
             // FindObjectsOfTypeAll also includes inactive and hidden objects, so the total covers
             // more than the visible scene.
-            var ttt = Resources.FindObjectsOfTypeAll(typeof(Texture)) as Texture[];
-            foreach (var t in ttt) {
+            var textures = Resources.FindObjectsOfTypeAll(typeof(Texture)) as Texture[];
+            foreach (var t in textures) {
                 _memTex += Profiler.GetRuntimeMemorySizeLong(t);
             }
 

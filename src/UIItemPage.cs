@@ -243,14 +243,13 @@ public class UIItemPage : UIVerticalPage
     /// </summary>
     bool IsThisItemPurchaseNew(string uid)
     {
-        string id = uid;
         if (!Singleton.DataManager.ProfileManager.Viewer.IsUserFromPreviousApplicationVersion())
             return false;
-        PriceBonusData itemPriceData = Singleton.DataManager.Economy.ItemPrices.GetPriceBonusDataWithUID(id);
+        PriceBonusData itemPriceData = Singleton.DataManager.Economy.ItemPrices.GetPriceBonusDataWithUID(uid);
         if (Singleton.DataViewer.Badges.IsPurchaseNew(itemPriceData))
         {
             // Has User seen it before?
-            if (Singleton.DataManager.ProfileManager.Viewer.IsItemSeenByUser(id))
+            if (Singleton.DataManager.ProfileManager.Viewer.IsItemSeenByUser(uid))
             {
                 return false;
             }
