@@ -6,7 +6,7 @@ using UnityEngine;
 /// The list delegate passes the CreationType together with the full current list, not a change set.
 /// </summary>
 public delegate void OnContentListChangedDelegate(CreationType key, List<ContentKey> listOfAvailableCreations);
-public delegate void OnContentChangedDelegate(ContentKey contentKeycontentId);
+public delegate void OnContentChangedDelegate(ContentKey contentKey);
 public delegate void OnContentPreparedDelegate(ContentKey contentKey, bool bPrepared);
 public delegate void OnCreationChangedDelegate(ContentKey creationId);
 

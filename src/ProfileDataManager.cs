@@ -528,8 +528,7 @@ public partial class DataManager
 
             public override BonusManager.BaseGift Deserialize()
             {
-                var dData = new BonusManager.FreeGift(this);
-                return dData;
+                return new BonusManager.FreeGift(this);
             }
         }
 
@@ -542,8 +541,7 @@ public partial class DataManager
 
             public override BonusManager.BaseGift Deserialize()
             {
-                var dData = new BonusManager.CommunityGift(this);
-                return dData;
+                return new BonusManager.CommunityGift(this);
             }
         }
 
@@ -554,8 +552,7 @@ public partial class DataManager
 
             public override BonusManager.BaseGift Deserialize()
             {
-                var dData = new BonusManager.PaybackGift(this);
-                return dData;
+                return new BonusManager.PaybackGift(this);
             }
         }
 

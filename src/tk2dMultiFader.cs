@@ -136,13 +136,12 @@ public class tk2dMultiFader:MonoBehaviour
 	/// Objects are matched by GameObject, so adding one twice keeps a single entry.
 	/// </summary>
 	public void AddObject( GameObject _obj ){
-		int teIndex = -1;
 		//Do we have that button in our list?
-		teIndex = _listOfFaders.FindIndex( delegate ( tk2dFadeObject fadeObj ) {
+		int faderIndex = _listOfFaders.FindIndex( delegate ( tk2dFadeObject fadeObj ) {
 			return fadeObj.tk2dObjectHolder == _obj;
 		} );
 
-		if ( teIndex < 0 ) {
+		if ( faderIndex < 0 ) {
 			tk2dFadeObject buttonObject = new tk2dFadeObject( _obj );
 			_listOfFaders.Add( buttonObject );
 		} else {
@@ -155,14 +154,13 @@ public class tk2dMultiFader:MonoBehaviour
 	/// Removed or cleared objects keep whatever alpha they have at that moment.
 	/// </summary>
 	public void RemoveObject( GameObject _obj ){
-		int teIndex = -1;
 		//Do we have that button in our list?
-		teIndex = _listOfFaders.FindIndex( delegate ( tk2dFadeObject fadeObj ) {
+		int faderIndex = _listOfFaders.FindIndex( delegate ( tk2dFadeObject fadeObj ) {
 			return fadeObj.tk2dObjectHolder == _obj;
 		} );
 
-		if ( teIndex >= 0 ) {
-			_listOfFaders.RemoveAt( teIndex );
+		if ( faderIndex >= 0 ) {
+			_listOfFaders.RemoveAt( faderIndex );
 		}
 	}
 
